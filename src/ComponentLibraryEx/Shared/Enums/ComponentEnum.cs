@@ -1,0 +1,9 @@
+namespace TorbeLia.Shared.Enums
+{
+    public enum DocumentActionEnum
+    {
+        SingleDoc,
+        MultipleDoc,
+        None
+    }
+}

@@ -1,0 +1,71 @@
+using BlazorStrap.V5;
+using FlexLibrary;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
+using Microsoft.AspNetCore.Components.Web;
+
+namespace TorbeLia.Components;
+
+public class BodyComponent : BodyComponentBase
+{
+
+    /// <summary>
+    /// I removed the row around the question/toolTip/video combo
+    /// The intent was to allow the entire header block to be turned into question / help text for assisted forms.
+    /// </summary>
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
+    {
+        if (!Visible)
+        {
+            return;
+        }
+
+        builder.OpenElement(0, "div");
+        builder.AddAttribute(1, "class", Width + " mb-2");
+        if (string.IsNullOrWhiteSpace(QuestionHtml))
+        {
+            builder.OpenElement(2, "label");
+            builder.AddAttribute(3, "class", "form-label");
+            builder.AddContent(4, QuestionText);
+            builder.AddMarkupContent(5, " ");
+            builder.AddContent(6, RequiredMark);
+        }
+        else
+        {
+            builder.OpenElement(7, "p");
+            builder.AddContent(8, (MarkupString)QuestionHtml);
+        }
+        AddHelp(builder);
+        builder.CloseElement();
+        builder.CloseElement();
+
+        if (IsTooltipVideo)
+        {
+            builder.OpenComponent<VideoModal>(40);
+            builder.AddComponentParameter(41, "Question", Question);
+            builder.AddComponentReferenceCapture(42, value => VideoModal = (VideoModal)value);
+            builder.CloseComponent();
+        }
+    }
+
+    private void AddHelp(RenderTreeBuilder builder)
+    {
+        if (!string.IsNullOrWhiteSpace(Question.ToolTip))
+        {
+            builder.OpenElement(20, "i");
+            builder.AddAttribute(21, "class", "tooltip-icon fa fa-question-circle");
+            builder.AddAttribute(22, "data-bs-toogle", "tooltip");
+            builder.AddAttribute(23, "data-bs-placement", "top");
+            builder.AddAttribute(24, "title", Question.ToolTip);
+            builder.CloseElement();
+        }
+        if (IsTooltipVideo)
+        {
+            builder.OpenComponent<BSButton>(25);
+            builder.AddComponentParameter(26, "Class", "btn p-0");
+            builder.AddComponentParameter(27, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => ShowVideoModal()));
+            builder.AddAttribute(28, "ChildContent", (RenderFragment)(content => content.AddMarkupContent(0, "<i class=\"fa fa-video-camera\"></i>")));
+            builder.CloseComponent();
+        }
+    }
+}

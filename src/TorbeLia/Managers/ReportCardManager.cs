@@ -1,0 +1,40 @@
+using ZenvotraApi.Shared.Vetting;
+using TorbeLia.Models;
+using TorbeLia.Services.Interfaces;
+using ZenvotraTools.StringUtilities;
+
+namespace TorbeLia.Managers;
+
+public class ReportCardManager : ManagerBase
+{
+    public ReportCardManager(
+        HttpClient httpClient, 
+        IAuthenticationService userAuth)
+    {
+        this.HttpClient = httpClient;
+        this.UserAuth = userAuth;
+    }
+
+    public async Task<ReportCardViewModelCollection> BuildReportCard(
+        Guid processInstanceGuid)
+    {
+        var queryString = new QueryStringBuilder("/ReportCard/BuildReportCard");
+        QueryStringBuilderExtension.Add(queryString, "processInstanceGuid", processInstanceGuid);
+        var api = new ZenvotraComponentApiBase(HttpClient);
+        var responses = await api.GetAsync<ReportCardViewModelCollection>(((object) queryString).ToString(), this.UserAuth?.CurrentUser?.JwtToken);
+        return responses;
+    }
+
+    public async Task<ReportCardDetailsViewModel> BuildReportCardDetails(
+        Guid processInstanceGuid, bool passed, int profiledId)
+    {
+        var queryString = new QueryStringBuilder("/ReportCard/BuildReportCardDetails");
+        QueryStringBuilderExtension.Add(queryString, "processInstanceGuid", processInstanceGuid);
+        QueryStringBuilderExtension.Add(queryString, "passed", passed);
+        QueryStringBuilderExtension.Add(queryString, "profiledId", profiledId);
+        var api = new ZenvotraComponentApiBase(HttpClient);
+        var responses = await api.GetAsync<ReportCardDetailsViewModel>(
+            ((object)queryString).ToString(), this.UserAuth?.CurrentUser?.JwtToken);
+        return responses;
+    }
+}

@@ -1,0 +1,14 @@
+using Microsoft.AspNetCore.Authorization;
+
+namespace TorbeLia.PolicyAuth.Requirements
+{
+    public class RoleRequirement : IAuthorizationRequirement
+    {
+        public string Role { get; }
+
+        public RoleRequirement(string role)
+        {
+            Role = role;
+        }
+    }
+}

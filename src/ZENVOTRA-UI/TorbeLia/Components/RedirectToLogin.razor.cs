@@ -1,0 +1,13 @@
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
+using TorbeLia.Utils;
+
+namespace TorbeLia.Components
+{
+    public class RedirectToLogin : RedirectToLoginBase
+    {
+        protected override void BuildRenderTree(RenderTreeBuilder builder)
+        {
+        }
+    }
+}

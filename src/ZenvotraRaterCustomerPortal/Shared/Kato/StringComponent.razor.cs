@@ -1,0 +1,11 @@
+#pragma warning disable 1591
+
+using BlazorStrap.V5;
+
+namespace TorbeLia.Components
+{
+    public partial class StringComponent
+    {
+    }
+}
+#pragma warning restore 1591

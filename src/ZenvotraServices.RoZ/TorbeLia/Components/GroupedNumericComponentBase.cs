@@ -1,0 +1,75 @@
+using Blazored.Modal.Services;
+using FlexLibrary.Interfaces;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Web;
+using Microsoft.JSInterop;
+using ZenvotraApi.Shared.KeyFactorManagement;
+using ZenvotraTools;
+using TorbeLia.Enums;
+using TorbeLia.Interfaces;
+using TorbeLia.Managers;
+using TorbeLia.Modifiers;
+using TorbeLia.Services;
+using TorbeLia.Shared;
+using ZenvotraTools.Helpers;
+using UtilityParsersStandard.Utilities;
+using static TorbeLia.Services.JsInterop;
+using TorbeLia.Components;
+
+
+namespace TorbeLia.Components
+{
+    public partial class GroupedNumericComponentBase : ZenvotraComponentBase
+    {
+        public List<(Guid, string)>? DataMock { get; set; } = null;
+
+        public string CssRowClass { get; set; } = null!;
+
+        [Parameter] public string QuestionText { get; set; } = null!;
+        protected override async Task OnInitializedAsync()
+        {
+            GetDefaults();
+            await base.OnInitializedAsync();
+        }
+
+        #region Init
+
+        private void GetDefaults()
+        {
+            ManuallySetSomeData();
+        }
+
+        private void ManuallySetSomeData()
+        {
+            DataMock = new List<(Guid,string)> 
+                {
+                    (Guid.NewGuid(), "Commercial/Retail: "),
+                    (Guid.NewGuid(), "Government: "),
+                    (Guid.NewGuid(), "Hospitals: "),
+                    (Guid.NewGuid(), "Industrial: "),
+                    (Guid.NewGuid(), "Manufacturing: "),
+                    (Guid.NewGuid(),  "Schools: "),
+                    (Guid.NewGuid(), "Single-Family Residential: "),
+                    (Guid.NewGuid(), "Multi-Family Residential: "),
+                    (Guid.NewGuid(), "Other: ")
+                };
+
+            switch(DataMock.Count)
+            {
+                case 3:
+                    CssRowClass = "row row-cols-3";
+                    break;
+                case 2 or 4:
+                    CssRowClass = "row row-cols-2";
+                    break;
+                default:
+                    CssRowClass = "row row-cols-1";
+                break;
+            }
+        }
+
+        #endregion
+
+
+    }
+}
