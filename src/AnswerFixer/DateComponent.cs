@@ -3,7 +3,6 @@ using BlazorStrap.V5;
 using Blazored.Modal;
 using Blazored.Modal.Services;
 using FlexLibrary;
-using FlexLibrary.Interface;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;

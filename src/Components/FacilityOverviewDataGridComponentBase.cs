@@ -53,7 +53,7 @@ public class FacilityOverviewDataGridComponentBase : DataTypeComponent
 
 
         List<FlexAnswer> results = new();
-        var potentialRowAnswers = SurveyState.GetChildAnswersByDataName(Question.DataName, SurveyState.FullAnswerList[FlexResponseGuid]);
+        var potentialRowAnswers = SurveyState.FindByQuestion(Question.DataName, SurveyState.FullAnswerList[FlexResponseGuid], results);
 
         ButtonText = string.IsNullOrWhiteSpace(Question.ButtonText) ? "Add New" : Question.ButtonText;
 

@@ -26,8 +26,8 @@ public class AnswerRow
         if (topLevelQuestion.DataName == "FacilityDetails")
         {
             var tankAnswers = surveyState.FindByQuestion("NameFacility", surveyState.FullAnswerList[flexResponseGuid], []).FirstOrDefault(s => s.RowNumber == rowNumber);
-            var ust = surveyState.FindByQuestion("UstTankDetails", surveyState.FullAnswerList[flexResponseGuid], [])?.ChildAnswers?.DistinctBy(d => d.RowNumber).ToList() ?? [];
-            var ast = surveyState.FindByQuestion("AstTankDetails", surveyState.FullAnswerList[flexResponseGuid], [])?.ChildAnswers?.DistinctBy(d => d.RowNumber).ToList() ?? [];
+            var ust = surveyState.FindByQuestion("UstTankDetails", surveyState.FullAnswerList[flexResponseGuid], rowNumber)?.ChildAnswers?.DistinctBy(d => d.RowNumber).ToList() ?? [];
+            var ast = surveyState.FindByQuestion("AstTankDetails", surveyState.FullAnswerList[flexResponseGuid], rowNumber)?.ChildAnswers?.DistinctBy(d => d.RowNumber).ToList() ?? [];
             UstTankCount = ust.Count();
             AstTankCount = ast.Count();
             TankCount = ust.Count() + ast.Count();

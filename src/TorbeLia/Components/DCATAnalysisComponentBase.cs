@@ -6,7 +6,6 @@ using System.IO;
 using System.Threading.Tasks;
 using ZenvotraApi.Shared.Doc;
 using ZenvotraApi.Shared.Kato;
-using ZenvotraApi.Shared.Source;
 using TorbeLia.Managers;
 using TorbeLia.Shared;
 

@@ -1,7 +1,6 @@
 using ZenvotraApi.Shared.Vetting;
 using TorbeLia.Models;
 using TorbeLia.Services.Interfaces;
-using ZenvotraTools.DateTimeUtilities;
 using ZenvotraTools.StringUtilities;
 
 namespace TorbeLia.Managers

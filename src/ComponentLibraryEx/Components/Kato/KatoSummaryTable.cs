@@ -6,8 +6,6 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop;
 using ZenvotraApi.Shared.Enums;
-using ZenvotraApi.Shared.Storage;
-using ZenvotraApi.Shared.Tools;
 using TorbeLia.Helpers;
 
 namespace TorbeLia.Components.Kato;

@@ -1,4 +1,3 @@
-using TorbeLia.Extensions;
 using Microsoft.AspNetCore.Components;
 
 namespace TorbeLia.Components

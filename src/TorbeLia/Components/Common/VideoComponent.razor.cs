@@ -1,7 +1,6 @@
 using Radzen.Blazor;
 using Radzen;
 using ZenvotraApi.Shared;
-using ZenvotraApi.Shared.Credit;
 using Newtonsoft.Json;
 
 namespace TorbeLia.Components

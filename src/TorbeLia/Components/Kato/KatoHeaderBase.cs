@@ -8,7 +8,6 @@ using Microsoft.AspNetCore.Components.Web;
 using TorbeLia.Managers;
 using Blazored.Modal.Services;
 using Blazored.Modal;
-using ZenvotraApi.Shared.Documents.Cad;
 
 namespace TorbeLia.Components.Kato
 {

@@ -5,7 +5,6 @@ using ZenvotraApi.Shared.Enums;
 using ZenvotraApi.Shared.Kato;
 using TorbeLia.Shared;
 using Microsoft.AspNetCore.Components.Web;
-using ZenvotraApi.Shared.Documents.Cad;
 using TorbeLia.Managers;
 using ZenvotraApi.Shared.Policy;
 

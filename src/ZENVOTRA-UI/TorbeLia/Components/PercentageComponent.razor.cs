@@ -4,7 +4,6 @@ using FlexLibrary;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
-using TorbeLia.Utils;
 using UtilityParsersStandard;
 
 namespace TorbeLia.Components

@@ -6,14 +6,11 @@ using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop;
 using System;
 using ZenvotraApi.NonDbLogging;
-using ZenvotraApi.Shared.Electronic;
 using ZenvotraApi.Shared.Enums;
 using ZenvotraApi.Shared.Kato;
 using ZenvotraApi.Shared.Policy;
 using ZenvotraApi.Shared.Vetting;
 using TorbeLia.Components.Kato;
-using TorbeLia.Components.Layout;
-using TorbeLia.Components.PolicyProspect;
 
 namespace TorbeLia.Components
 {

@@ -5,14 +5,11 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.JSInterop;
 using System.Linq;
 using ZenvotraApi.NonDbLogging;
-using ZenvotraApi.Shared.Electronic;
 using ZenvotraApi.Shared.Enums;
 using ZenvotraApi.Shared.Kato;
 using ZenvotraApi.Shared.Policy;
 using ZenvotraApi.Shared.Vetting;
 using TorbeLia.Components.Kato;
-using TorbeLia.Components.Layout;
-using TorbeLia.Components.PolicyProspect;
 
 namespace TorbeLia.Components
 {

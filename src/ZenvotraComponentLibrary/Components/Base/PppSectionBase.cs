@@ -1,5 +1,4 @@
 using ApiTools;
-using ApiTools.Interfaces;
 using FluentValidation;
 using ZenvotraApi.Shared.Kato;
 using ZenvotraApi.Shared.Policy;

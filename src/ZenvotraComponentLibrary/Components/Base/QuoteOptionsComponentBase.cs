@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Components;
+using Microsoft.JSInterop;
 using ZenvotraApi.Shared.Kato;
 using ZenvotraApi.Shared.Policy;
 using TorbeLia.Shared;

@@ -1,19 +1,12 @@
 using Blazored.Modal.Services;
-using FlexLibrary.Interfaces;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop;
-using ZenvotraApi.Shared.KeyFactorManagement;
 using ZenvotraTools;
 using TorbeLia.Enums;
-using TorbeLia.Interfaces;
 using TorbeLia.Managers;
-using TorbeLia.Modifiers;
 using TorbeLia.Services;
 using TorbeLia.Shared;
-using ZenvotraTools.Helpers;
-using UtilityParsersStandard.Utilities;
-using static TorbeLia.Services.JsInterop;
 using TorbeLia.Components;
 
 

@@ -1,12 +1,8 @@
-using FlexLibrary.Interfaces;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.WebUtilities;
 using TorbeLia.Enums;
 using TorbeLia.Helpers;
-using TorbeLia.Interfaces;
-using TorbeLia.Modifiers;
 using TorbeLia.Services;
-using ZenvotraTools.Helpers;
 
 namespace TorbeLia.Components
 {

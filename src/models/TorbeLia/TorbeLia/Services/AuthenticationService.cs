@@ -1,11 +1,9 @@
-using BlazorStrap.Shared.Toasts;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.AspNetCore.WebUtilities;
 using Newtonsoft.Json;
 using System.Net.Http.Json;
 using System.Threading.Tasks;
-using ZenvotraApi.Shared.ApiClientBase.Classes;
 using ZenvotraApi.Shared.ApiClientBase.Interfaces;
 using ZenvotraApi.Shared.Auth;
 using TorbeLia.Helpers;
@@ -118,9 +116,8 @@ namespace TorbeLia.Services
                 };
 
                 await zenvotraComponentApiBase.PostAsync<bool, ZenvotraApi.Shared.AccountLoginAudit>(qsb.ToString(), audit, null, null);
+                await SetLocalStorageAndAuthStateUser();
             }
-
-            await SetLocalStorageAndAuthStateUser();
         }
 
         public async Task TokenLogin(HttpClient httpClient, System.Guid tokenGuid, System.Guid inviteLinkGuid, IErrorComponent errorComponent)

@@ -22,23 +22,23 @@ namespace TorbeLia.Models
             _cancellationToken = new CancellationToken();
         }
 
-        public async Task<T> GetAsync<T>(string endpointUri, string? authBearerToken = null, string? apiKeyValue = null)
+        public async Task<T> GetAsync<T>(string url, string? authToken = null, string? apiKeyValue = null)
         {
-            return await RetrieveResponseAsync<T>(HttpMethod.Get, endpointUri, null, authBearerToken, apiKeyValue);
+            return await RetrieveResponseAsync<T>(HttpMethod.Get, url, null, authToken, apiKeyValue);
         }
 
-        public async Task<TResponse> PostAsync<TResponse, TRequest>(string endpointUri, TRequest postObject,
-            string? authBearerToken = null, string? apiKeyValue = null)
+        public async Task<TResponse> PostAsync<TResponse, TRequest>(string url, TRequest editModel,
+            string? authToken = null, string? apiKeyValue = null)
         {
-            return await RetrieveResponseAsync<TResponse>(HttpMethod.Post, endpointUri, GetJsonContent(postObject),
-                authBearerToken, apiKeyValue);
+            return await RetrieveResponseAsync<TResponse>(HttpMethod.Post, url, GetJsonContent(editModel),
+                authToken, apiKeyValue);
         }
 
-        public async Task<TResponse> PutAsync<TResponse, TRequest>(string endpointUri, TRequest putObject,
-            string? authBearerToken = null, string? apiKeyValue = null)
+        public async Task<TResponse> PutAsync<TResponse, TRequest>(string url, TRequest editModel,
+            string? authToken = null, string? apiKeyValue = null)
         {
-            return await RetrieveResponseAsync<TResponse>(HttpMethod.Put, endpointUri, GetJsonContent(putObject),
-                authBearerToken, apiKeyValue);
+            return await RetrieveResponseAsync<TResponse>(HttpMethod.Put, url, GetJsonContent(editModel),
+                authToken, apiKeyValue);
         }
 
         public async Task<T> DeleteAsync<T>(string endpointUri, string? authBearerToken = null,

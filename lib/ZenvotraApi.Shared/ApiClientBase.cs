@@ -1,0 +1,6 @@
+namespace ZenvotraApi.Shared.ApiClientBase.Interfaces;
+
+public interface IErrorComponent
+{
+    void ShowError(string? title, string? message);
+}

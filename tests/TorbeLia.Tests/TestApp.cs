@@ -1,0 +1,49 @@
+// Test helpers: the API stand-in run in-process, and a bUnit context with the program's own registrations.
+using Bunit;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.Extensions.DependencyInjection;
+using System.Net.Http.Json;
+using TorbeLia.Helpers;
+using TorbeLia.Services.Interfaces;
+
+namespace TorbeLia.Tests;
+
+public sealed class StandIn : WebApplicationFactory<ZenvotraApi.Program>
+{
+    protected override void ConfigureWebHost(IWebHostBuilder builder) => builder.UseEnvironment("Testing");
+
+    /// <summary>Stores a document through the stand-in's own upsert endpoint.</summary>
+    public async Task<T> Store<T>(string path, object document)
+    {
+        var response = await CreateClient().PostAsJsonAsync("Api/" + path, document);
+        return (await response.Content.ReadFromJsonAsync<T>())!;
+    }
+}
+
+public class TestApp : BunitContext
+{
+    public StandIn Api { get; } = new();
+
+    public TestApp()
+    {
+        Services.AddTorbeLia(() => Api.CreateClient());
+        JSInterop.Mode = JSRuntimeMode.Loose;
+        JSInterop.Setup<Radzen.Blazor.Rendering.Rect>("Radzen.createChart", _ => true)
+            .SetResult(new Radzen.Blazor.Rendering.Rect { Width = 400, Height = 300 });
+    }
+
+    public IAuthenticationService UserAuth => Services.GetRequiredService<IAuthenticationService>();
+
+    public T Get<T>() where T : notnull => Services.GetRequiredService<T>();
+
+    /// <summary>Signs in through the program's AuthenticationService against the stand-in's accounts.</summary>
+    public Task SignIn(string email = "agent@torbelia.test", int accountTypeId = 2, string password = "Stand-In-Pass1") =>
+        UserAuth.Login(Get<HttpClient>(), email, password, false, accountTypeId, WebsiteEnum.Pathfinder, null!);
+
+    protected override void Dispose(bool disposing)
+    {
+        if (disposing) Api.Dispose();
+        base.Dispose(disposing);
+    }
+}
