@@ -148,6 +148,7 @@ namespace ZenvotraApi.Shared.News
         public Guid OnlineArticleGuid { get; set; }
         public Guid AgentGuid { get; set; }
         public int PublishType { get; set; }
+        public ZenvotraApi.Shared.Enums.PublishLocationEnum PublishLocation { get; set; }
         public DateTimeOffset PublishedDateZoned { get; set; }
         public string? ArticleUrl { get; set; }
     }

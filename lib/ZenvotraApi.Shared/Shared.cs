@@ -73,6 +73,7 @@ public class BingoPlayer
 {
     public Guid BingoPlayerGuid { get; set; }
     public Guid GameGuid { get; set; }
+    public string? Name { get; set; }
 }
 
 public class CarrierSubmission
@@ -92,6 +93,8 @@ public class ClaimsTemplate
 public class ClassOfBusiness
 {
     public Guid ClassOfBusinessGuid { get; set; }
+    public string? CobName { get; set; }
+    public string? NaicsCode { get; set; }
 }
 
 public class CobExperts
@@ -223,6 +226,8 @@ public class Insured
 {
     public Guid InsuredGuid { get; set; }
     public string? Name { get; set; }
+    public string? Address { get; set; }
+    public string? ZipCode { get; set; }
 }
 
 public class InviteLink
@@ -249,6 +254,7 @@ public class MessageModel
 public class PathfinderAccountInsured
 {
     public Guid AgentGuid { get; set; }
+    public string? InsuredName { get; set; }
 }
 
 public class PathfinderCampaign

@@ -18,6 +18,7 @@ public class CreateInviteToUploadPolicyLinkParams
 
 public class DashboardCvData
 {
+    public Guid EvaluatorUserGuid { get; set; }
 }
 
 public class InviteToUploadResult

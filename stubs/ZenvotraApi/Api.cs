@@ -38,7 +38,7 @@ public sealed partial class Api(Store store, ILogger<Api> log)
         Assessed/AddAssessed                                               U   Assessed                                     bool
         Assessed/GetAllActiveAssessed                                      G3  Assessed                                     list
         Assessed/GetAssessedByGuid                                         G1  Assessed                                     obj
-        Assessed/GetAssessedByNameAndAddress                               G1  Assessed                                     obj
+        Assessed/GetAssessedByNameAndAddress                               G1  Assessed                                     obj  name=assessedName address=address1
         Assessed/UpdateAssessed                                            U   Assessed                                     bool
         Authentication/ChangePassword                                      X   SignInAccount                                obj
         Authentication/Login                                               X   SignInAccount                                obj
@@ -66,7 +66,7 @@ public sealed partial class Api(Store store, ILogger<Api> log)
         CoverageIssue/GetForCoverageVerifierByRequirementGroup             G2  CoverageVerifierCoverageIssue                list
         CoverageIssueStatus/GetAllCoveageIssueStatuses                     G3  CoverageIssueStatus                          list
         DesktopSoftwareVersion/AddLog                                      U   DesktopSoftwareVersion:desktopSoftwareVersionGuid obj
-        DesktopSoftwareVersion/GetActiveUsers                              G2  DesktopSoftwareVersion                       list
+        DesktopSoftwareVersion/GetActiveUsers                              G2  DesktopSoftwareVersion                       list softwareId=desktopSoftwareId
         DesktopSoftwareVersion/GetUserVersion                              G1  DesktopSoftwareVersion                       obj
         DirectSend/SendEmail                                               X   DirectSendLog                                obj
         Doc/ArchiveDoc                                                     U   DocModel:docGuid                             obj
@@ -97,7 +97,7 @@ public sealed partial class Api(Store store, ILogger<Api> log)
         ErrorLog/AddErrorLogAsync                                          X   ErrorLog                                     num
         EvaluateCvDocs/RunDocEvaluations                                   X   EvaluateCvDocsResult                         obj
         Evaluator/AddEvaluator                                             U   Evaluator                                    bool
-        Evaluator/AUpdateEvaluator                                         U   Evaluator                                    bool
+        Evaluator/UpdateEvaluator                                          U   Evaluator                                    bool
         Evaluator/GetEvaluatorByGuid                                       G1  Evaluator                                    obj
         Evaluator/GetEvaluatorByName                                       G1  Evaluator                                    obj
         EvaluatorUser/AddEvaluatorUser                                     U   EvaluatorUser                                bool
@@ -230,7 +230,7 @@ public sealed partial class Api(Store store, ILogger<Api> log)
         State/GetAllStates                                                 G3  State                                        list
         VettingProcess/GetAllVeriforceVerificationProfiles                 S   VerificationProfileCollection                obj
         VettingProcess/GetVettingProcessById                               G1  VettingProcess                               obj
-        VettingProcess/UpdateVettingProcess                                U   VettingProcess                               bool
+        VettingProcess/UpdateVettingProcess                                U   VettingProcess:processId                     bool
         VettingProcess/VettingProcessQuickCreate                           X   VettingProcess                               obj
         WebEvent/GetWebEventsAsync                                         S   WebEventViewModelCollection                  obj
         WebEvent/SaveRequest                                               U   WebEventOnDemandViewModel:webEventOnDemandViewModelGuid bool

@@ -113,7 +113,7 @@ public sealed partial class Api
         ["DocInfo/CreatePdfFromHtmlAndSave"] = r =>
         {
             var doc = r.Obj;
-            doc["streamData"] ??= Bytes(First(doc, "bodyHtml", "html", "docName"));
+            if (Str(doc, "streamData") == "") doc["streamData"] = Bytes(First(doc, "bodyHtml", "html", "docName"));
             return store.Upsert("DocInfo", doc);
         },
         ["DocInfo/GenerateBidSummary"] = r => O(("docName", $"BidSummary-{r.Q("insuredName")}.pdf"), ("sourceGuid", G(r.Q("flexResponseGuid"))), ("agentGuid", G(r.Q("agentGuid"))),

@@ -49,7 +49,7 @@ namespace TorbeLia.Managers
         public async Task<bool> UpdateEvaluator(Evaluator evaluator)
         {
             //queryString
-            var queryString = new QueryStringBuilder("/Evaluator/AUpdateEvaluator");
+            var queryString = new QueryStringBuilder("/Evaluator/UpdateEvaluator");
             //API call
             var api = new ZenvotraComponentApiBase(this.HttpClient);
             return await api.PutAsync<bool, Evaluator>(queryString.ToString(), evaluator, this.UserAuth?.CurrentUser?.JwtToken);
