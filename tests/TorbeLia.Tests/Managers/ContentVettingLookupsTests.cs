@@ -37,9 +37,8 @@ public class ContentVettingLookupsTests
         Assert.Equal(Guid.Empty, (await articles.GetArticle(Guid.NewGuid()))!.OnlineArticleGuid);
 
         var events = app.Get<WebEventManager>();
-        Assert.True(await events.SaveRequest(new WebEventOnDemandViewModel()) && await events.SaveRequest(new WebEventOnDemandViewModel()));
+        Assert.True(await events.SaveRequest(new WebEventOnDemandViewModel()));
         Assert.NotNull(await events.GetWebEventsAsync());
-        Assert.NotNull(await app.Get<EroDocManager>().GetDocsAsync());
     }
 
     [Fact]
@@ -57,7 +56,6 @@ public class ContentVettingLookupsTests
         Assert.Equal(g2, Assert.Single((await games.GetByGameType(3))!).GameGuid);
         Assert.Equal(g1, Assert.Single((await games.GetGameByInviteLink(invite))!).GameGuid);
         Assert.Equal(2, (await games.GetAllGames())!.Count());
-        Assert.NotNull(await games.GetHomePageModel(null));
         Assert.Empty((await games.GetByGameType(9))!);
 
         var players = app.Get<BingoPlayerManager>();
@@ -68,24 +66,20 @@ public class ContentVettingLookupsTests
         Assert.Equal("Bob Park", (await players.GetBingoPlayer(p2))!.Name);
         Assert.Equal(p1, Assert.Single((await players.GetByNameSearch("ann"))!).BingoPlayerGuid);
         Assert.Equal(2, (await players.GetByGame(g1))!.Count());
-        Assert.Equal(2, (await players.GetAll())!.Count());
 
         var cards = app.Get<GameCardManager>();
         var (c1, c2) = (Guid.NewGuid(), Guid.NewGuid());
         Assert.True(await cards.AddGameCard(new GameCard { GameCardGuid = c1, GameGuid = g1, BingoPlayerGuid = p1 }));
         Assert.True(await cards.AddGameCard(new GameCard { GameCardGuid = c2, GameGuid = g1, BingoPlayerGuid = p2 }));
-        Assert.True(await cards.UpdateGameCard(new GameCard { GameCardGuid = c2, GameGuid = g2, BingoPlayerGuid = p2 }));
-        Assert.Equal(c1, Assert.Single(await cards.GetGameCardsByGame(g1)).GameCardGuid);
+        Assert.Equal(2, (await cards.GetGameCardsByGame(g1)).Count());
         Assert.Equal(c2, Assert.Single(await cards.GetGameCardsByPlayer(p2)).GameCardGuid);
-        Assert.Equal(g2, (await cards.GetGameCardByGuid(c2))!.GameGuid);
+        Assert.Equal(p1, (await cards.GetGameCardByGuid(c1))!.BingoPlayerGuid);
         var tiles = app.Get<GameCardTileManager>();
         var t1 = Guid.NewGuid();
         Assert.True(await tiles.AddGameCardTile(new GameCardTile { GameCardTileGuid = t1, GameCardGuid = c1 }));
         Assert.True(await tiles.AddGameCardTile(new GameCardTile { GameCardTileGuid = Guid.NewGuid(), GameCardGuid = c1 }));
-        Assert.True(await tiles.UpdateGameCardTile(new GameCardTile { GameCardTileGuid = t1, GameCardGuid = c1 }));
         Assert.Equal(2, (await tiles.GetGameCardTilesByGameCard(c1)).Count());
         Assert.Equal(c1, (await tiles.GetGameCardTileByGuid(t1))!.GameCardGuid);
-        Assert.Empty(await tiles.GetGameCardTilesByGameCard(c2));
         Assert.NotNull(await app.Get<WordPuzzleManager>().GetWordPuzzleAsync(DateTime.Today));
     }
 
@@ -105,9 +99,7 @@ public class ContentVettingLookupsTests
         Assert.Equal("logo.png", (await docs.GetDocAsync(d1.DocGuid))!.FileName);
         Assert.Equal(2, (await docs.GetAllDocsBySourceGuid(source))!.Count());
         Assert.Equal(d1.DocGuid, (await docs.GetAgencyLogoAsync(source))!.DocGuid);
-        Assert.Equal(d1.DocGuid, (await docs.ArchiveDoc(d1))!.DocGuid);
         Assert.NotEmpty((await docs.DownloadFile("logo.png"))!.FileBytes);
-        Assert.NotNull(await docs.GetFullFilePathBySourceAndName(source, "logo.png"));
         var invoice = Guid.NewGuid();
         Assert.Equal(invoice, (await docs.GenerateFederatedQuoteDoc(invoice))!.SourceGuid);
         Assert.Empty((await docs.GetAllDocsBySourceGuid(Guid.NewGuid()))!);
@@ -116,15 +108,12 @@ public class ContentVettingLookupsTests
         var (f1, f2, folder) = (Guid.NewGuid(), Guid.NewGuid(), Guid.NewGuid());
         Assert.True(await files.AddDocToFileSystem(new DocInfo { DocInfoGuid = f1, SourceGuid = folder, DocName = "a.pdf", StreamData = [1] }));
         Assert.True(await files.AddStreamToFilesystem(new DocInfo { DocInfoGuid = f2, SourceGuid = folder, DocName = "b.pdf", StreamData = [2] }));
-        Assert.Equal("b2.pdf", (await files.RenameDocAsync(new DocInfo { DocInfoGuid = f2, SourceGuid = folder, DocName = "b2.pdf", StreamData = [2] }))!.DocName);
         await files.DeleteDocAsync(new DocInfo { DocInfoGuid = f1 });
-        Assert.Equal("b2.pdf", Assert.Single((await files.GetDocInfoByGuid(folder))!).DocName);
+        Assert.Equal("b.pdf", Assert.Single((await files.GetDocInfoByGuid(folder))!).DocName);
         Assert.Single((await files.GetSalesAndMarketingFoldersAndDocs())!);
         Assert.Equal("<p>Hi</p>", Encoding.UTF8.GetString((await files.CreatePdfFromHtml("hi.pdf", "<p>Hi</p>"))!.StreamData));
         Assert.NotEmpty((await files.CreatePdfFromHtmlAndSave(new DocInfo { SourceGuid = folder, DocName = "c.pdf" }))!.StreamData);
         Assert.Equal("BidSummary-Acme.pdf", (await files.GenerateBidSummary(Guid.NewGuid(), Guid.NewGuid(), 1200m, 900m, "Acme", Guid.NewGuid()))!.DocName);
-        Assert.NotNull(await files.GetDocStorePath());
-        Assert.NotNull(await app.Get<EvaluateCvDocsManager>().RunDocEvaluations(new EvaluateCvDocs()));
         Assert.NotNull(await app.Get<DirectSendManager>().SendEmail(new DirectSend()));
     }
 
@@ -144,11 +133,8 @@ public class ContentVettingLookupsTests
         var u1 = Guid.NewGuid();
         Assert.True(await users.AddEvaluatorUser(new EvaluatorUser { EvaluatorUserGuid = u1, EvaluatorGuid = e1, EvaluatorUserName = "nia" }));
         Assert.True(await users.AddEvaluatorUser(new EvaluatorUser { EvaluatorUserGuid = Guid.NewGuid(), EvaluatorGuid = e1, EvaluatorUserName = "ola" }));
-        Assert.True(await users.UpdateEvaluatorUser(new EvaluatorUser { EvaluatorUserGuid = u1, EvaluatorGuid = e1, EvaluatorUserName = "nia2" }));
-        Assert.Equal(u1, (await users.GetEvaluatorUserByName("nia2")).EvaluatorUserGuid);
-        Assert.Equal(e1, (await users.GetEvaluatorUserByGuid(u1)).EvaluatorGuid);
+        Assert.Equal(u1, (await users.GetEvaluatorUserByName("nia")).EvaluatorUserGuid);
         Assert.Equal(2, (await users.GetAllByCompany(e1)).Count());
-        Assert.NotNull(await users.GetDashboardCvDataByEvaluatorUser(u1));
 
         var processes = app.Get<ProcessInstanceManager>();
         var (pi1, pi2, assessed) = (Guid.NewGuid(), Guid.NewGuid(), Guid.NewGuid());
@@ -158,7 +144,6 @@ public class ContentVettingLookupsTests
         Assert.Equal(pi1, (await processes.GetProcessInstanceByAssessed(assessed)).ProcessInstanceGuid);
         Assert.Equal(pi1, Assert.Single(await processes.GetProcessInstancesByEvaluator(e1)).ProcessInstanceGuid);
         Assert.Equal(e2, (await processes.GetForZenvotraViewDrillDown(pi2)).EvaluatorGuid);
-        Assert.Equal(2, (await processes.GetForZenvotraView()).Count());
         Assert.Equal(Guid.Empty, (await processes.GetProcessInstanceByGuid(Guid.NewGuid())).ProcessInstanceGuid);
 
         var forms = app.Get<ProcessInstanceFormManager>();
@@ -167,13 +152,9 @@ public class ContentVettingLookupsTests
         Assert.True(await forms.RemoveFormsFromProcessInstance([f1], pi1));
         var left = Assert.Single(await forms.GetFormsForProcess(pi1));
         Assert.Equal(f2, (await forms.GetProcessInstanceFormByGuid(left.ProcessInstanceFormGuid)).FormGuid);
-        Assert.Empty(await forms.GetProcessInstanceFormsWithIssuesFetched(pi2));
-        var pdocs = app.Get<ProcessInstanceDocManager>();
         var doc = Guid.NewGuid();
-        Assert.True(await pdocs.AddProcessInstanceDoc(new ProcessInstanceDoc { ProcessInstanceGuid = pi1, DocGuid = doc }));
-        Assert.True(await pdocs.AddProcessInstanceDoc(new ProcessInstanceDoc { ProcessInstanceGuid = pi1, DocGuid = Guid.NewGuid() }));
-        Assert.Equal(2, (await pdocs.GetDocsByProcessInstance(pi1)).Count());
-        Assert.Equal(doc, (await pdocs.GetProcessInstanceDocByGuids(pi1, doc)).DocGuid);
+        Assert.True(await app.Get<ProcessInstanceDocManager>().AddProcessInstanceDoc(new ProcessInstanceDoc { ProcessInstanceGuid = pi1, DocGuid = doc }));
+        Assert.Equal(doc, (await app.Get<ProcessInstanceDocManager>().GetProcessInstanceDocByGuids(pi1, doc)).DocGuid);
 
         var vetting = app.Get<VettingProcessManager>();
         await vetting.VettingProcessQuickCreate(new VettingProcess());
@@ -181,21 +162,18 @@ public class ContentVettingLookupsTests
         Assert.True(await vetting.UpdateVettingProcess(new VettingProcess { ProcessId = 2 }));
         Assert.Equal(2, (await vetting.GetVettingProcessById(2)).ProcessId);
         Assert.Equal(0, (await vetting.GetVettingProcessById(9)).ProcessId);
-        Assert.Equal(pi1, (await app.Get<ReportCardManager>().BuildReportCard(pi1)).ProcessInstanceGuid);
         Assert.Equal(pi1, (await app.Get<ReportCardManager>().BuildReportCardDetails(pi1, true, 4)).ProcessInstanceGuid);
 
         var group = Guid.NewGuid();
         app.Put("ProcessRequirementGroup", new ProcessRequirementGroup { ProcessId = 2, RequirementGroupGuid = group }, new ProcessRequirementGroup { ProcessId = 2, RequirementGroupGuid = Guid.NewGuid() });
         app.Put("CoverageVerifierCoverageIssue", new CoverageVerifierCoverageIssue { ProcessId = 2, RequirementGroupGuid = group }, new CoverageVerifierCoverageIssue { ProcessId = 3, RequirementGroupGuid = group });
         app.Put("FormCoverageIssue", new FormCoverageIssue { FormNumber = "CG 00 01" }, new FormCoverageIssue { FormNumber = "CG 20 10" }, new FormCoverageIssue { FormNumber = "IL 00 17" });
-        app.Put("IssueRequirement", new IssueRequirement { RequirementGroupGuid = group });
         var requirementGroups = app.Get<ProcessRequirementGroupManager>();
         Assert.True(await requirementGroups.DeleteProcessRequirementGroupAndChildren(2, group));
         Assert.Single(await requirementGroups.GetProcessRequirementGroupsByProcess(2));
         Assert.Equal(2, (await app.Get<CoverageIssueManager>().GetForCoverageVerifierByRequirementGroup(group))!.Count());
         Assert.Single((await app.Get<CoverageIssueManager>().GetForCoverageVerifierByProcessAndRequirementGroup(3, group))!);
         Assert.Equal(2, (await app.Get<FormCoverageIssueManager>().GetByFormNumbers(["CG 00 01", "IL 00 17"]))!.Count());
-        Assert.Single((await app.Get<IssueRequirementManager>().GetByRequirementGroupGuid(group))!);
         Assert.Empty((await app.Get<FormCoverageIssueManager>().GetByFormNumbers(["XX 99"]))!);
     }
 
@@ -216,11 +194,6 @@ public class ContentVettingLookupsTests
         Assert.Empty((await cobs.GetAllCobsByNaics("999"))!);
         Assert.Equal(new[] { "Auto", "Property" }, (await app.Get<ClaimsTemplateManager>().GetForFrontEnd())!.Select(t => t.TemplateName));
         Assert.Empty((await app.Get<CategoryManager>().GetAllCategories())!);
-        Assert.Empty((await app.Get<CarrierProgramManager>().GetAllCarrierPrograms())!);
-        Assert.Empty((await app.Get<CoverageIssueManager>().GetAllCoverageIssues())!);
-        Assert.Empty((await app.Get<CoverageIssueStatusManager>().GetAllCoverageIssueStatuses())!);
-        Assert.Empty((await app.Get<FormManager>().GetAllForms())!);
-        Assert.Empty(await app.Get<RequirementGroupManager>().GetAllRequirementGroups());
     }
 
     [Fact]

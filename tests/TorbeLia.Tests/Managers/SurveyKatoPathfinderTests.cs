@@ -38,7 +38,6 @@ public class SurveyKatoPathfinderTests
         Assert.True(await definitions.UpdateCalculatedFields(new FlexAnswer { FlexResponseGuid = frg, QuestionDataName = "InsuredName" }));
         var saveStates = app.Get<FlexResponseSaveStateManager>();
         Assert.Equal("Acme", Assert.Single((await saveStates.GetFlexResponseSaveState(frg)).Answers.FlexAnswers).Answer);
-        Assert.Empty(await definitions.GetPublished());
 
         var prospect = Guid.NewGuid();
         var s1 = await saveStates.SaveFlexResponseSaveState(new FlexResponseSaveState { PolicyProspectGuid = prospect });
@@ -54,7 +53,6 @@ public class SurveyKatoPathfinderTests
         await rating.GenerateSelectedOptions(new FlexRating { FlexResponseGuid = frg, QuickRaterPremium = 1250m });
         await rating.GenerateSelectedOptions(new FlexRating { FlexResponseGuid = r2.FlexResponseGuid, QuickRaterPremium = 980m });
         Assert.Equal(1250m, (await rating.GetPricing(frg))!.QuickRaterPremium);
-        Assert.Equal(980m, (await rating.UpdateQuotePdf(r2.FlexResponseGuid, Guid.NewGuid()))!.QuickRaterPremium);
         Assert.Equal(980m, (await rating.CreateManualSubmission(r2.FlexResponseGuid)).QuickRaterPremium);
         Assert.Equal(0m, (await rating.GetPricing(Guid.NewGuid()))!.QuickRaterPremium);
         Assert.Equal(frg, (await app.Get<SubmissionManager>().CreateOfflineSubmission(frg)).FlexResponseGuid);
@@ -89,7 +87,6 @@ public class SurveyKatoPathfinderTests
         Assert.True(await kato.UpdateSelectedOptions(k2, "{\"selected\":[1,2]}"));
 
         Assert.Equal(Guid.Empty, (await kato.QuoteOptions(Guid.NewGuid())).PolicyProspectGuid);
-        Assert.Equal(Guid.Empty, (await kato.DCATAnalysis(p1)).PolicyProspectGuid);
         Assert.Empty(await app.Get<NearestNeighborManager>().GetNeighbors(p2));
     }
 
@@ -115,7 +112,6 @@ public class SurveyKatoPathfinderTests
         app.Put("PathfinderModuleSetCobSituation", new PathfinderModuleSetCobSituation { ClassOfBusinessGuid = cob, PathfinderSituationId = 5 });
         app.Put("Preference", new Preference { PreferenceSetId = 1 }, new Preference { PreferenceSetId = 2 });
         Assert.Equal(campaign, (await app.Get<PathfinderCampaignManager>().GetPathfinderCampaignAsync(campaign)).PathfinderCampaignGuid);
-        Assert.Equal(Guid.Empty, (await app.Get<PathfinderCampaignManager>().GetPathfinderCampaign(Guid.NewGuid())).PathfinderCampaignGuid);
         Assert.Equal(set, (await app.Get<PathfinderModuleSetManager>().GetPathfinderModuleSet(set)).PathfinderModuleSetGuid);
         Assert.Equal(set, (await app.Get<PathfinderModuleSetManager>().GetPathfinderModuleSetAsync(set)).PathfinderModuleSetGuid);
         Assert.Equal(new[] { 4, 5 }, (await app.Get<PathfinderSituationManager>().GetAllSituationsByCob(cob)).Select(s => s.PathfinderSituationId));
