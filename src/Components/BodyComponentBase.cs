@@ -1,0 +1,5 @@
+namespace TorbeLia.Components;
+
+public class BodyComponentBase : HeaderComponentBase
+{
+}
