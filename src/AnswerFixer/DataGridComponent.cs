@@ -133,6 +133,7 @@ namespace TorbeLia.Components
 				case FlexDataTypeEnum.Text:
 					builder.OpenElement(31, "td");
 					builder.OpenComponent<StringComponent>(32);
+					builder.AddComponentParameter(15, "ParentRowNumber", ParentRowNumber);
 					builder.AddComponentParameter(33, "IsInDataGrid", true);
 					builder.AddComponentParameter(34, "RowNumber", row.CurrentRow);
 					builder.AddComponentParameter(35, "QuestionList", ChildQuestionList);

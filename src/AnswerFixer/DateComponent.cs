@@ -60,6 +60,7 @@ namespace TorbeLia.Components
 			{
 				builder.OpenComponent<VideoModal>(36);
 				builder.AddComponentParameter(37, "Question", Question);
+				builder.AddComponentParameter(37, "FlexResponseGuid", FlexResponseGuid);
 				builder.AddComponentReferenceCapture(38, value => VideoModal = (VideoModal)value);
 				builder.CloseComponent();
 			}

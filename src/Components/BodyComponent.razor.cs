@@ -43,6 +43,7 @@ public class BodyComponent : BodyComponentBase
         {
             builder.OpenComponent<VideoModal>(40);
             builder.AddComponentParameter(41, "Question", Question);
+            builder.AddComponentParameter(41, "FlexResponseGuid", FlexResponseGuid);
             builder.AddComponentReferenceCapture(42, value => VideoModal = (VideoModal)value);
             builder.CloseComponent();
         }

@@ -56,6 +56,7 @@ public class BoolGroupComponent : BoolGroupComponentBase
         {
             builder.OpenComponent<VideoModal>(40);
             builder.AddComponentParameter(41, "Question", Question);
+            builder.AddComponentParameter(41, "FlexResponseGuid", FlexResponseGuid);
             builder.AddComponentReferenceCapture(42, value => VideoModal = (VideoModal)value);
             builder.CloseComponent();
         }

@@ -87,6 +87,7 @@ namespace TorbeLia.Components
                 {
                     __builder.OpenComponent<global::TorbeLia.Components.VideoModal>(34);
                     __builder.AddComponentParameter(35, "Question", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::FlexLibrary.FlexQuestion>(Question));
+                    __builder.AddComponentParameter(35, "FlexResponseGuid", FlexResponseGuid);
                     __builder.AddComponentReferenceCapture(36, (__value) => {
                         VideoModal = (global::TorbeLia.Components.VideoModal)__value;
                     }

@@ -420,7 +420,7 @@ namespace TorbeLia.Components
                                 break;
 
                             default:
-                                throw new NotImplementedException($"{question.DataType}");
+                                break;
                         }
                     }
 

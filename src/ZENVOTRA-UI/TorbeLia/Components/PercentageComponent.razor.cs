@@ -90,6 +90,7 @@ namespace TorbeLia.Components
             {
                 builder.OpenComponent<VideoModal>(34);
                 builder.AddAttribute(35, "Question", Question);
+                builder.AddComponentParameter(35, "FlexResponseGuid", FlexResponseGuid);
                 builder.AddComponentReferenceCapture(36, modal => VideoModal = (VideoModal)modal);
                 builder.CloseComponent();
             }

@@ -115,6 +115,7 @@ namespace TorbeLia.Components
                 {
                     builder.OpenComponent<VideoModal>(46);
                     builder.AddComponentParameter(47, "Question", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<FlexLibrary.FlexQuestion>(Question));
+                    builder.AddComponentParameter(47, "FlexResponseGuid", FlexResponseGuid);
                     builder.AddComponentReferenceCapture(48, (__value) => {
 #pragma warning disable BL0005
                         VideoModal = (VideoModal)__value;

@@ -51,6 +51,7 @@ namespace TorbeLia.Components
             {
                 builder.OpenComponent<VideoModal>(50);
                 builder.AddComponentParameter(51, "Question", Question);
+                builder.AddComponentParameter(51, "FlexResponseGuid", FlexResponseGuid);
                 builder.AddComponentReferenceCapture(52, modal => VideoModal = (VideoModal)modal);
                 builder.CloseComponent();
             }
