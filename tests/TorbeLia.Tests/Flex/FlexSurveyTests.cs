@@ -1,0 +1,147 @@
+// The Flex survey (issue 6) and its BlazorStrap/Blazored.Modal parts (issue 3), run through the program's registrations
+// against the in-process API stand-in, on the stored survey Flex/survey.json (4 pages: applicant, revenues grid, facilities, renewal only).
+using System.Text.Json;
+using Blazored.Modal;
+using Bunit;
+using FlexLibrary;
+using Microsoft.AspNetCore.Components;
+using TorbeLia.Managers;
+using TorbeLia.Pages;
+using TorbeLia.Services;
+using ZenvotraApi.Shared;
+
+namespace TorbeLia.Tests.Flex;
+
+public class FlexSurveyTests
+{
+    static readonly Guid G = Guid.Parse("6f1e2a3b-0000-4000-8000-000000000001");
+
+    static FlexResponseSaveState Survey() => JsonSerializer.Deserialize<FlexResponseSaveState>(
+        File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Flex", "survey.json")), new JsonSerializerOptions(JsonSerializerDefaults.Web))!;
+
+    static async Task<TestApp> Start(Action<FlexResponseSaveState>? change = null)
+    {
+        var app = new TestApp();
+        var survey = Survey();
+        change?.Invoke(survey);
+        await app.Api.Store<FlexResponseSaveState>("FlexResponseSaveState/SaveFlexResponseSaveState", survey);
+        await app.SignIn();
+        return app;
+    }
+
+    static IRenderedComponent<CascadingBlazoredModal> Open(TestApp app, string query = "")
+    {
+        app.Get<NavigationManager>().NavigateTo($"/FlexFrame/{G}{query}");
+        var cut = app.Render<CascadingBlazoredModal>(p => p.AddChildContent<FlexFrame>(f => f.Add(x => x.FlexResponseGuid, G)));
+        cut.WaitForAssertion(() => Assert.Contains("Facilities", cut.Markup), TimeSpan.FromSeconds(5));
+        Thread.Sleep(300); // the question components finish their first loads
+        return cut;
+    }
+
+    static async Task<List<FlexAnswer>> Stored(TestApp app) =>
+        (await app.Get<FlexResponseSaveStateManager>().GetFlexResponseSaveState(G)).Answers.FlexAnswers;
+
+    static string? Find(List<FlexAnswer> answers, string name, int row = 0) =>
+        new FlexSurveyState().FindByQuestion(name, answers, row)?.Answer;
+
+    [Fact]
+    public async Task Survey_opens_on_its_first_visible_page_and_the_tabs_and_next_move_between_pages()
+    {
+        using var app = await Start();
+        var cut = Open(app);
+        Assert.Contains("Insured name", cut.Markup);
+        Assert.DoesNotContain("Renewal only", cut.Markup);
+        cut.WaitForAssertion(() => cut.FindAll("button").First(b => b.TextContent.Trim() == "Next").Click());
+        cut.WaitForAssertion(() => Assert.Contains("Add revenue", cut.Markup));
+        cut.FindAll("a").First(a => a.TextContent.Trim() == "Facilities").Click();
+        cut.WaitForAssertion(() => Assert.Contains("Tank Facilities Added", cut.Markup));
+    }
+
+    [Fact]
+    public async Task A_text_question_shows_its_answer_and_saves_what_is_typed()
+    {
+        using var app = await Start();
+        var cut = Open(app);
+        var input = cut.FindAll("input").First(i => i.GetAttribute("value") == "Acme Fuel");
+        input.Change("Acme Fuel and Oil");
+        await Task.Delay(300);
+        Assert.Equal("Acme Fuel and Oil", Find(await Stored(app), "InsuredName"));
+    }
+
+    [Fact]
+    public async Task Grid_text_cell_saves_under_the_grid_row_and_the_total_row_sums_the_grid()
+    {
+        using var app = await Start();
+        var cut = Open(app, "?pageNumber=2");
+        cut.WaitForAssertion(() => Assert.Contains("1,500", cut.Markup));
+        cut.FindAll("input").First(i => i.GetAttribute("value") == "Retail").Change("Retail shop");
+        await Task.Delay(300);
+        var stored = await Stored(app);
+        Assert.Equal("Retail shop", Find(stored, "CobName", 1));
+        Assert.Single(stored, a => a.QuestionDataName == "CobRevenues");
+    }
+
+    [Fact]
+    public async Task Facility_edit_opens_the_modal_with_its_parameters_and_close_closes_it()
+    {
+        using var app = await Start();
+        var cut = Open(app, "?pageNumber=3&rowNumber=1");
+        cut.WaitForAssertion(() => Assert.Contains("U-1", cut.Markup));
+        cut.FindAll("button").First(b => b.TextContent == "Edit Facility").Click();
+        cut.WaitForAssertion(() => Assert.Contains("Edit Facility</h5>", cut.Markup.Replace("<h5 class=\"modal-title\">", "")));
+        Assert.Contains(cut.FindAll(".modal-body input"), i => i.GetAttribute("value") == "North Yard");
+        cut.Find(".btn-close").Click();
+        cut.WaitForAssertion(() => Assert.Empty(cut.FindAll(".modal-body")));
+    }
+
+    [Fact]
+    public async Task Rules_show_hide_and_validate_as_answers_change()
+    {
+        using var app = await Start(s =>
+        {
+            var questions = s.Questions.FlexSurvey.FlexQuestions;
+            VisibilityRuleContainer Rule(string text, bool invert = false) => new() { BooleanOpCode = "AND", InvertLogic = invert, VisibilityRules = [new() { AdvancedRuleText = text }] };
+            questions.Add(new FlexQuestion { DataName = "NoClaimsThanks", DataType = FlexDataTypeEnum.Body, QuestionText = "Thanks for a clean record", VisibilityRuleContainer = Rule("HasClaims == true", invert: true) });
+            questions.Add(new FlexQuestion { DataName = "LossRuns", DataType = FlexDataTypeEnum.Body, QuestionText = "Loss runs needed", VisibilityRuleContainer = Rule("NeverAnswered == 'x'") });
+            s.Questions.FlexSurvey.NewFlexPages[0].DataNamesOnPage.AddRange(["NoClaimsThanks", "LossRuns"]);
+        });
+        var cut = Open(app);
+        cut.WaitForAssertion(() => Assert.DoesNotContain("Describe the claims", cut.Markup));
+        Assert.Contains("Thanks for a clean record", cut.Markup);
+        Assert.DoesNotContain("Loss runs needed", cut.Markup);
+        cut.WaitForAssertion(() => cut.FindAll("input[type=radio]").First().Click());
+        cut.WaitForAssertion(() => { Assert.Contains("Describe the claims", cut.Markup); Assert.DoesNotContain("Thanks for a clean record", cut.Markup); });
+        cut.FindAll("input").First(i => i.GetAttribute("value") == "Acme Fuel").Change("bad");
+        cut.WaitForAssertion(() => Assert.Contains("Name may not be bad", cut.Markup));
+        Assert.Equal("Acme Fuel", Find(await Stored(app), "InsuredName"));
+    }
+
+    [Fact]
+    public void Survey_state_lookups_find_answers_by_row_and_depth()
+    {
+        var state = new FlexSurveyState();
+        var answers = Survey().Answers.FlexAnswers;
+        Assert.Equal(["North Yard", "South Yard"], state.FindByQuestion("NameFacility", answers, new List<FlexAnswer>()).Select(a => a.Answer));
+        Assert.Equal("U-1", state.FindByQuestion("TankIdUst", answers, 1)?.Answer);
+        Assert.Null(state.FindByQuestion("TankIdUst", answers, 2));
+        Assert.Equal(6, state.GetChildAnswersByDataName("CobRevenues", answers, 1)?.Count);
+        Assert.Null(state.GetChildAnswersByDataName("UstTankDetails", answers, 1));
+        state.QuestionList.AddRange(Survey().Questions.FlexSurvey.FlexQuestions);
+        Assert.Equal("UstTankDetails", state.GetQuestion("TankSizeUst")?.ParentQuestionDataName);
+    }
+
+    [Fact]
+    public async Task An_answer_given_while_a_save_is_running_is_queued_and_saved_after_it()
+    {
+        using var app = await Start();
+        var state = app.Get<FlexSurveyState>();
+        var manager = app.Get<FlexDefinitionManager>();
+        var first = state.AddToQueue(new FlexAnswer { FlexResponseGuid = G, QuestionDataName = "InsuredName", Answer = "One" }, manager);
+        Assert.True(await state.AddToQueue(new FlexAnswer { FlexResponseGuid = G, QuestionDataName = "InsuredZip", Answer = "10001" }, manager));
+        Assert.Single(state.QueueToSave);
+        Assert.True(await first);
+        Assert.Empty(state.QueueToSave);
+        var stored = await Stored(app);
+        Assert.Equal(("One", "10001"), (Find(stored, "InsuredName"), Find(stored, "InsuredZip")));
+    }
+}
