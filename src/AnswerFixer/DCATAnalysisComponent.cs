@@ -9,6 +9,7 @@ using TorbeLia.Shared;
 
 namespace TorbeLia.Components
 {
+    [Route("/Kato/DCATAnalysis/{PolicyProspectGuid:guid}")]
     public class DCATAnalysisComponent : DCATAnalysisComponentBase
     {
         protected override void BuildRenderTree(RenderTreeBuilder builder)

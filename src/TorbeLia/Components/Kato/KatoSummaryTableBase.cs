@@ -20,6 +20,7 @@ namespace TorbeLia.Components.Kato
         [Parameter]
         public KatoCarrierSummaryScenarioEnum CarrierSummaryScenarioEnum { get; set; }
 
+        [Inject]
         private DocManager DocManager { get; set; }
 
         public Guid SelectedOptionGuid { get; set; }
@@ -46,6 +47,15 @@ namespace TorbeLia.Components.Kato
         public async Task DownloadFile(DocInfo docToDownload)
         {
             string docName = docToDownload.DocName;
+            try
+            {
+                var fileContent = await DocManager.DownloadFile(docToDownload.Path);
+                await JSRuntime.InvokeVoidAsync("downloadFile", fileContent.FileBytes, docName);
+            }
+            catch (Exception ex)
+            {
+                ErrorComponent.ShowError("Download Error", $"{docName} failed to download");
+            }
         }
 
         public async Task DownloadFileFromFileStorage(DocInfo docToDownload)

@@ -13,6 +13,7 @@ using TorbeLia.Components.Kato;
 
 namespace TorbeLia.Components
 {
+    [Route("/Kato/QuoteOptions/{PolicyProspectGuid:guid}")]
     public class QuoteOptionsComponent : QuoteOptionsComponentBase
     {
         protected override void BuildRenderTree(RenderTreeBuilder builder)

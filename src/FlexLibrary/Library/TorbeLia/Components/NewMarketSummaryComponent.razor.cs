@@ -10,6 +10,7 @@ using ZenvotraApi.Shared.Flex;
 
 namespace TorbeLia.Components
 {
+    [Route("/MarketSummary/{FlexResponseGuid:guid}")]
     public class NewMarketSummaryComponent : MarketSummaryComponentBase
     {
         protected override void BuildRenderTree(RenderTreeBuilder builder)

@@ -4,6 +4,7 @@ using ZenvotraApi.Shared.Kato;
 
 namespace TorbeLia.Components
 {
+    [Route("/Kato/CoverageConsiderations/{PolicyProspectGuid:guid}")]
     public class CoverageConsiderationsComponent : CoverageConsiderationsComponentBase
     {
         protected override void BuildRenderTree(RenderTreeBuilder builder)
