@@ -156,7 +156,7 @@ public class MarketSummaryComponentBase:ZenvotraComponentBase
 
     public void AddToCart(string carrier)
     {
-        var matches = RatingResults.Options.Where(r=>r.CarrierName == carrier && r.LimitLabel == SelectedLimit[carrier] && r.DeductibleLabel == SelectedDeductible[carrier]).Where(o=>!ShoppingCart.Contains(o));
+        var matches = RatingResults.Options.Where(r=>r.CarrierName == carrier && r.LimitLabel == SelectedLimit[carrier] && (SelectedDeductible[carrier] == "All" || r.DeductibleLabel == SelectedDeductible[carrier])).Where(o=>!ShoppingCart.Contains(o));
         ShoppingCart.AddRange(matches);
         foreach (var item in RatingResults.Options)
         {

@@ -44,11 +44,11 @@ namespace TorbeLia.Components
 
                 if(priorNeighbor == null)
                 {
-                    AddNeighbors(ordered.SkipWhile(x => x != current).Skip(1).Take(2), nodes);
+                    AddNeighbors(ordered.SkipWhile(x => x != current).Skip(2).Take(1), nodes);
                 }
                 if (nextNeighbor == null)
                 {
-                    AddNeighbors(ordered.TakeWhile(x => x != current).Skip(1).Take(2), nodes);
+                    AddNeighbors(ordered.TakeWhile(x => x != current).Reverse().Skip(1).Take(1), nodes);
                 }
 
                 if(priorNeighbor !=null)
