@@ -31,7 +31,8 @@ namespace TorbeLia.Components
         public async Task ShowModal(ReportCardViewModelCollection reportCard)
         {
             ReportCard = reportCard;
-            PopulateDetails();
+            ReportCardDetailsList.Clear();
+            await PopulateDetails();
             await ReportCardModal.ShowAsync();
         }
 
@@ -40,7 +41,7 @@ namespace TorbeLia.Components
 
         }
 
-        private async void PopulateDetails()
+        private async Task PopulateDetails()
         {
             //fetch reportcarddetails for each report card model 
             if(ReportCard !=null && ReportCard.ProcessInstanceGuid != Guid.Empty)
