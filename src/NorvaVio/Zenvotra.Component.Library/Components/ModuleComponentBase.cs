@@ -35,6 +35,7 @@ public class ModuleComponentBase : ZenvotraComponentBase
         if (FlexResponseGuid != Guid.Empty)
         {
             var fullSaveState = await FlexResponseSaveStateManager.GetFlexResponseSaveState(FlexResponseGuid);
+            SurveyState.CobList.Clear();
             foreach (var rating in fullSaveState.Ratings)
             {
                 SurveyState.CobList.AddRange(rating.CobFactors);
@@ -54,6 +55,7 @@ public class ModuleComponentBase : ZenvotraComponentBase
             SurveyState.FullAnswerList[FlexResponseGuid] = fullAnswerList;
             SurveyState.FactorGroups = fullSaveState?.Ratings?.SelectMany(c => c.FactorGroups)?.ToList() ?? new List<FlexFactorGroup>();
             SurveyState.States = await StateManager.GetAllStates();
+            SurveyState.QuestionList.Clear();
             if(fullSaveState?.Questions?.FlexSurvey?.NewFlexPages != null )
                 SurveyState.QuestionList.AddRange(fullSaveState?.Questions.FlexSurvey.FlexQuestions);
         }
