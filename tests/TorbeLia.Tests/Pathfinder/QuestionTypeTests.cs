@@ -44,4 +44,30 @@ public class QuestionTypeTests
         await cut.Find("input").ChangeAsync(new() { Value = "55" });
         Assert.Equal("55", await StoredAnswer(app, frg, "PercentOwned"));
     }
+
+    [Fact]
+    public async Task BoolGroupComponent_checks_the_stored_choice_and_saves_a_changed_one()
+    {
+        var question = new FlexQuestion { DataName = "HasTanks", QuestionText = "Any tanks?", DataType = FlexDataTypeEnum.YesNo, DisplayWidth = FlexDisplayWidthEnum.Large };
+        var (app, frg) = await Survey(question, new FlexAnswer { QuestionDataName = "HasTanks", Answer = "False" });
+        using var _ = app;
+        var cut = Place<BoolGroupComponent>(app, frg, question);
+        Assert.Contains("Any tanks?", cut.Find("div.col-12 label").TextContent);
+        Assert.Equal([false, true, false], cut.FindAll("input[type=radio]").Select(r => r.HasAttribute("checked")));
+
+        await cut.FindAll("input[type=radio]")[0].ClickAsync(new());
+        Assert.Equal("True", await StoredAnswer(app, frg, "HasTanks"));
+        Assert.Equal([true, false, false], cut.FindAll("input[type=radio]").Select(r => r.HasAttribute("checked")));
+    }
+
+    [Fact]
+    public async Task ButtonBarComponent_shows_a_button_per_child_question()
+    {
+        var question = new FlexQuestion { DataName = "Actions", DisplayWidth = FlexDisplayWidthEnum.Small,
+            ChildQuestions = [new() { DataName = "Save", QuestionText = "Save for later" }, new() { DataName = "Send", QuestionText = "Send to agent" }] };
+        var (app, frg) = await Survey(question);
+        using var _ = app;
+        var cut = Place<ButtonBarComponent>(app, frg, question);
+        Assert.Equal(["Save for later", "Send to agent"], cut.FindAll("div.col-4 > button.btn").Select(b => b.TextContent));
+    }
 }
