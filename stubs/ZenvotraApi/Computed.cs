@@ -131,7 +131,7 @@ public sealed partial class Api
         {
             var echo = Scalars(r.Obj);
             echo.Remove("fileData");
-            return store.All("Acord").FirstOrDefault() ?? echo;
+            return store.Find("Acord", d => Store.Eq(d, "fileData", Str(r.Obj, "fileData"))) ?? echo;
         },
         ["EvaluateCvDocs/RunDocEvaluations"] = r => store.Match("EvaluateCvDocsResult", Pairs(r.Obj)).FirstOrDefault(),
         ["ProcessInstanceForm/BulkAddScores"] = r => !Store.IsEmpty(r.Body),

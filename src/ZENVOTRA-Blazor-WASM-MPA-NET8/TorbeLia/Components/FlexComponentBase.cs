@@ -119,6 +119,7 @@ namespace TorbeLia.Components
                 SurveyState.VariableHolder.SetVariable("IsPathfinder", UserAuth.CurrentUser.AccountTypeId == 2 ? true : false);
                 SurveyState.VariableHolder.SetVariable("IsEmployee", UserAuth.CurrentUser.AccountTypeId == 1 ? true : false);
                 SurveyState.VariableHolder.SetVariable("IsInsuredUser", UserAuth.CurrentUser.AccountTypeId == 5 || UserAuth.CurrentUser.AccountTypeId == 10 ? true : false);
+                SurveyState.CobList.Clear();
                 foreach (NewFlexRatingContainer container in fullSave.Ratings)
                 {
                     if(container.CobFactors != null)
@@ -152,6 +153,7 @@ namespace TorbeLia.Components
                 SurveyState.FactorGroups = fullSave?.Ratings?.SelectMany(c => c.FactorGroups).ToList() ?? new List<FlexFactorGroup>();
                 SurveyState.States = await StateManager.GetAllStates();
 
+                SurveyState.QuestionList.Clear();
                 if (fullSave?.Questions?.FlexSurvey?.NewFlexPages != null)
                 {
                     SurveyState.QuestionList.AddRange(fullSave?.Questions.FlexSurvey.FlexQuestions);
@@ -271,7 +273,7 @@ namespace TorbeLia.Components
                 else if (CobGuid != Guid.Empty)
                 {
                     var preferredCob = SurveyState.CobList.Where(x => x.ClassOfBusinessGuid == CobGuid).FirstOrDefault();
-                    if (preferredCob != null && !string.IsNullOrWhiteSpace(preferredCob.ClassOfBusinessName))
+                    if (preferredCob != null && !string.IsNullOrWhiteSpace(preferredCob.ClassOfBusinessName) && !SurveyState.FullAnswerList[this.FlexResponseGuid].Any(x => x.QuestionDataName == "CobRevenues" && x.ChildAnswers?.Count > 0))
                     {
                         var cobAnswer = new FlexAnswer()
                         {
