@@ -58,6 +58,7 @@ namespace TorbeLia.Components
 			foreach (AnswerRow row in AnswerRowList)
 			{
 				builder.OpenElement(22, "tr");
+				builder.SetKey(row.CurrentRow);
 				foreach (FlexQuestion cellQuestion in row.DataGridQuestions)
 				{
 					if (IsQuestionVisible(cellQuestion))

@@ -126,6 +126,7 @@ namespace TorbeLia.Components
 
         public async Task DeleteRow(AnswerRow answerRow)
         {
+            if (answerRow.AnswerGroup == null) return;
             foreach (var answerToDelete in answerRow.AnswerGroup)
             {
                 await PostBackDeletion(answerToDelete);
