@@ -253,8 +253,15 @@ public sealed partial class Api
             hits.ForEach(h => list.Remove(h));
             if (hits.Count > 0) return true;
         }
-        return list.OfType<JsonObject>().Select(x => x["childAnswers"]).OfType<JsonArray>().ToList().Any(l => Remove(l, a));
+        var lists = list.OfType<JsonObject>().Select(x => x["childAnswers"]).OfType<JsonArray>().ToList();
+        // a bare answer names no parent: prefer the parent holding its value, then the row with the fewest answers left (a tank partly deleted)
+        if (a["childAnswers"] is not JsonArray { Count: > 0 })
+            lists = lists.OrderBy(l => Walk(l).Any(x => Same(x, a) && Str(x, "answer") == Str(a, "answer")) ? 0 : 1).ThenBy(l => Left(l, a)).ToList();
+        return lists.Any(l => Remove(l, a));
     }
+
+    static int Left(JsonArray l, JsonObject a) => Walk(l).Select(x => x["childAnswers"]).OfType<JsonArray>().Prepend(l)
+        .Where(c => c.OfType<JsonObject>().Any(x => Same(x, a))).Select(c => c.OfType<JsonObject>().Count(x => Str(x, "rowNumber") == Str(a, "rowNumber"))).DefaultIfEmpty(int.MaxValue).Min();
 
     static IEnumerable<JsonObject> Walk(JsonArray? list) =>
         list?.OfType<JsonObject>().SelectMany(a => Walk(a["childAnswers"] as JsonArray).Prepend(a)) ?? [];
