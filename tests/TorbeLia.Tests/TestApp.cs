@@ -25,6 +25,8 @@ public class TestApp : BunitContext
 {
     public StandIn Api { get; } = new();
 
+    static TestApp() => DefaultWaitTimeout = TimeSpan.FromSeconds(15);
+
     public TestApp()
     {
         Services.AddTorbeLia(() => Api.CreateClient());

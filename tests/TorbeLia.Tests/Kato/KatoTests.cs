@@ -53,9 +53,9 @@ public class KatoTests
         var page = app.Render<NewMarketSummaryComponent>(p => p.Add(c => c.FlexResponseGuid, frg));
         page.WaitForAssertion(() => Assert.Equal(2, page.FindAll("h3").Count));
         Assert.Single(page.FindAll("tbody")[0].QuerySelectorAll("tr"));
-        page.FindAll("#deductiblesDropdown")[0].Change("All");
+        await page.InvokeAsync(() => page.FindAll("#deductiblesDropdown")[0].Change("All"));
         page.WaitForAssertion(() => Assert.Equal(2, page.FindAll("tbody")[0].QuerySelectorAll("tr").Length));
-        page.FindAll("button").First(b => b.TextContent == "Add Option").Click();
+        await page.InvokeAsync(() => page.FindAll("button").First(b => b.TextContent == "Add Option").Click());
         Assert.Equal(2, page.FindAll(".list-group-item").Count);
         await page.FindAll("button").First(b => b.TextContent.Contains("Generate Quotes")).ClickAsync(new MouseEventArgs());
         page.WaitForAssertion(() => Assert.EndsWith("/pulse", app.Get<NavigationManager>().Uri), TimeSpan.FromSeconds(5));
@@ -77,7 +77,7 @@ public class KatoTests
         var page = app.Render<NewMarketSummaryComponent>(p => p.Add(c => c.FlexResponseGuid, asked));
         page.WaitForAssertion(() => Assert.Equal(2, page.FindAll("option").Count));
         Assert.Contains("Multiple insureds were found", page.Markup);
-        page.Find("select").Change(page.FindAll("option")[1].GetAttribute("value"));
+        await page.InvokeAsync(() => page.Find("select").Change(page.FindAll("option")[1].GetAttribute("value")));
         page.WaitForAssertion(() => Assert.EndsWith($"/kato/{P}", app.Get<NavigationManager>().Uri));
 
         var none = await Rating(app, true, new FlexRating { Diagnostics = "Too many tanks" });
