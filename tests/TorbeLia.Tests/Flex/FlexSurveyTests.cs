@@ -81,6 +81,72 @@ public class FlexSurveyTests
         Assert.Single(stored, a => a.QuestionDataName == "CobRevenues");
     }
 
+    static async Task Until(Func<Task<bool>> done)
+    {
+        for (var i = 0; i < 150 && !await done(); i++) await Task.Delay(100);
+        Assert.True(await done());
+    }
+
+    static IEnumerable<FlexAnswer> Under(List<FlexAnswer> answers, string name, int row) =>
+        Flat(answers.Where(a => a.QuestionDataName == name && a.RowNumber == row));
+
+    static IEnumerable<FlexAnswer> Flat(IEnumerable<FlexAnswer> answers) =>
+        answers.SelectMany(a => new[] { a }.Concat(Flat(a.ChildAnswers ?? [])));
+
+    [Fact]
+    public async Task Grid_row_is_added_its_cell_saved_and_the_row_deleted()
+    {
+        using var app = await Start();
+        var cut = Open(app, "?pageNumber=2");
+        cut.WaitForAssertion(() => Assert.Contains("1,500", cut.Markup));
+        await cut.InvokeAsync(() => cut.FindAll("button").First(b => b.TextContent == "Add revenue").Click());
+        cut.WaitForAssertion(() => Assert.Equal(3, cut.FindAll("tbody.datagrid-tbody > tr:has(button)").Count));
+        await cut.InvokeAsync(() => cut.FindAll("tbody.datagrid-tbody > tr:has(button)")[2].QuerySelector("input")!.Change("Marine"));
+        // the grid rebuilds its rows from the survey state once the saved answers come back
+        await Until(async () => await app.Renderer.Dispatcher.InvokeAsync(() => Find(app.Get<FlexSurveyState>().FullAnswerList[G], "CobName", 3)) == "Marine");
+        await cut.InvokeAsync(() => cut.FindAll("tbody.datagrid-tbody > tr:has(button)")[2].QuerySelector("button")!.Click());
+        await Until(async () => Find(await Stored(app), "CobName", 3) == null);
+        cut.WaitForAssertion(() => Assert.Equal(2, cut.FindAll("tbody.datagrid-tbody > tr:has(button)").Count));
+        Assert.Equal("Wholesale", Find(await Stored(app), "CobName", 2));
+    }
+
+    [Fact]
+    public async Task Tanks_are_added_edited_cloned_to_another_facility_and_deleted()
+    {
+        using var app = await Start();
+        var cut = Open(app, "?pageNumber=3&rowNumber=1");
+        cut.WaitForAssertion(() => Assert.Contains("U-1", cut.Markup));
+        IEnumerable<FlexAnswer> Tanks(List<FlexAnswer> stored, int facility) => Under(stored, "FacilityDetails", facility).Where(a => a.QuestionDataName == "TankIdUst");
+        async Task Press(string text, int nth = 0) => await cut.InvokeAsync(() => cut.FindAll("button").Where(b => b.TextContent == text).ElementAt(nth).Click());
+
+        await Press("Add UST");
+        cut.WaitForAssertion(() => Assert.Contains("Add UST", cut.Find(".modal-title").TextContent));
+        await cut.InvokeAsync(() => cut.Find(".modal-body input").Change("U-2"));
+        await Until(async () => Tanks(await Stored(app), 1).Any(a => a.Answer == "U-2"));
+        await Press("Save");
+        cut.WaitForAssertion(() => Assert.Empty(cut.FindAll(".modal-body")));
+
+        await Press("Edit", 0);
+        cut.WaitForAssertion(() => Assert.Contains(cut.FindAll(".modal-body input"), i => i.GetAttribute("value") == "U-1"));
+        await cut.InvokeAsync(() => cut.FindAll(".modal-body input").First(i => i.GetAttribute("value") == "U-1").Change("U-1b"));
+        await Until(async () => Tanks(await Stored(app), 1).Any(a => a.Answer == "U-1b"));
+        await Press("Save");
+        cut.WaitForAssertion(() => Assert.Empty(cut.FindAll(".modal-body")));
+
+        await Press("Clone", 0);
+        cut.WaitForAssertion(() => Assert.Contains("South Yard", cut.Find(".modal-body select").TextContent));
+        await cut.InvokeAsync(() => cut.Find(".modal-body input").Change("S-1"));
+        await cut.InvokeAsync(() => cut.Find(".modal-body select").Change("South Yard"));
+        cut.WaitForAssertion(() => Assert.Empty(cut.FindAll(".modal-body")));
+        var south = Under(await Stored(app), "FacilityDetails", 2).ToList();
+        Assert.Equal(["S-1", "1000"], south.Where(a => a.QuestionDataName is "TankIdUst" or "TankSizeUst").Select(a => a.Answer));
+
+        cut.WaitForAssertion(() => Assert.Contains("U-2", cut.Markup));
+        await cut.InvokeAsync(() => cut.FindAll("tr").First(r => r.TextContent.Contains("U-2")).QuerySelectorAll("button").First(b => b.TextContent == "Delete").Click());
+        await Until(async () => !Tanks(await Stored(app), 1).Any(a => a.Answer == "U-2"));
+        Assert.Equal(["U-1b"], Tanks(await Stored(app), 1).Select(a => a.Answer));
+    }
+
     [Fact]
     public async Task Facility_edit_opens_the_modal_with_its_parameters_and_close_closes_it()
     {
@@ -136,9 +202,13 @@ public class FlexSurveyTests
         using var app = await Start();
         var state = app.Get<FlexSurveyState>();
         var manager = app.Get<FlexDefinitionManager>();
-        var first = state.AddToQueue(new FlexAnswer { FlexResponseGuid = G, QuestionDataName = "InsuredName", Answer = "One" }, manager);
-        Assert.True(await state.AddToQueue(new FlexAnswer { FlexResponseGuid = G, QuestionDataName = "InsuredZip", Answer = "10001" }, manager));
-        Assert.Single(state.QueueToSave);
+        Task<bool> first = null!;
+        await app.Renderer.Dispatcher.InvokeAsync(() => // the first save's continuation waits on this context until both are asked
+        {
+            first = state.AddToQueue(new FlexAnswer { FlexResponseGuid = G, QuestionDataName = "InsuredName", Answer = "One" }, manager);
+            Assert.True(state.AddToQueue(new FlexAnswer { FlexResponseGuid = G, QuestionDataName = "InsuredZip", Answer = "10001" }, manager).Result);
+            Assert.Single(state.QueueToSave);
+        });
         Assert.True(await first);
         Assert.Empty(state.QueueToSave);
         var stored = await Stored(app);
