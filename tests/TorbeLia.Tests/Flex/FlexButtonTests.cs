@@ -145,7 +145,7 @@ public class FlexButtonTests
         var cut = Open(app, assessed, process);
         Assert.Contains(app.Get<FlexSurveyState>().QueueToSave, a => a.QuestionDataName == "CobRevenues");
         cut.FindAll("input").First(i => i.GetAttribute("value") == "Acme Fuel").Change("Acme Fuel Inc");
-        await Task.Delay(300);
+        for (var i = 0; i < 50 && Find(await Stored(app), "RevenueForCob", 1) == null; i++) await Task.Delay(100);
         var stored = await Stored(app);
         Assert.Equal(("Albany", "2 Pier St", "Fuel dealer", "$0"), (Find(stored, "InsuredCity"), Find(stored, "InsuredAddress1"), Find(stored, "SelectedCob", 1), Find(stored, "RevenueForCob", 1)));
     }

@@ -64,8 +64,7 @@ public class FlexSurveyTests
         var cut = Open(app);
         var input = cut.FindAll("input").First(i => i.GetAttribute("value") == "Acme Fuel");
         input.Change("Acme Fuel and Oil");
-        await Task.Delay(300);
-        Assert.Equal("Acme Fuel and Oil", Find(await Stored(app), "InsuredName"));
+        await Until(async () => Find(await Stored(app), "InsuredName") == "Acme Fuel and Oil");
     }
 
     [Fact]
@@ -75,10 +74,8 @@ public class FlexSurveyTests
         var cut = Open(app, "?pageNumber=2");
         cut.WaitForAssertion(() => Assert.Contains("1,500", cut.Markup));
         cut.FindAll("input").First(i => i.GetAttribute("value") == "Retail").Change("Retail shop");
-        await Task.Delay(300);
-        var stored = await Stored(app);
-        Assert.Equal("Retail shop", Find(stored, "CobName", 1));
-        Assert.Single(stored, a => a.QuestionDataName == "CobRevenues");
+        await Until(async () => Find(await Stored(app), "CobName", 1) == "Retail shop");
+        Assert.Single(await Stored(app), a => a.QuestionDataName == "CobRevenues");
     }
 
     static async Task Until(Func<Task<bool>> done)
