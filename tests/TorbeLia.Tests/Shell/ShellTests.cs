@@ -96,7 +96,7 @@ public class ShellTests
     }
 
     [Fact]
-    public async Task ErrorsShowInMainLayoutAndToastsShow()
+    public async Task ErrorsShowInMainLayoutAndToastsShowThenHide()
     {
         using var app = new TestApp();
         await app.SignIn();
@@ -108,8 +108,11 @@ public class ShellTests
         Assert.Empty(layout.FindAll(".alert-danger"));
 
         var toast = app.Render<Toast>();
-        await toast.InvokeAsync(() => app.Get<ToastService>().ShowToast("Saved", ToastLevelEnum.Success));
+        await toast.InvokeAsync(() => app.Get<ToastService>().ShowToast("Saved", ToastLevelEnum.Success, 200));
         Assert.Contains("Saved", toast.Find(".toast.bg-success").TextContent);
+        // the countdown hides it off the renderer's thread; the next render shows it gone
+        for (var i = 0; i < 100 && toast.FindAll(".toast").Count > 0; i++) { await Task.Delay(100); toast.Render(_ => { }); }
+        Assert.Empty(toast.FindAll(".toast"));
     }
 
     [Fact]
