@@ -98,7 +98,7 @@ public class KatoTests
         for (var i = 0; i < 50 && (await agents.GetAgentForPathfinder(app.UserAuth.CurrentUser.AccountGuid)).BestBrokerContact?.EmployeeName != "Rita"; i++) await Task.Delay(100);
         Assert.Equal("Rita", (await agents.GetAgentForPathfinder(app.UserAuth.CurrentUser.AccountGuid)).BestBrokerContact?.EmployeeName);
         Assert.Equal("kato-nav-icon", page.Find("a[href^='/Kato/QuoteOptions']").ClassName);
-        page.Find("a.split-button").Click();
+        await page.InvokeAsync(() => page.Find("a.split-button").Click());
         Assert.EndsWith($"/Kato/QuoteOptions/{P}", app.Get<NavigationManager>().Uri);
     }
 
