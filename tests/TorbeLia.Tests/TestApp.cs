@@ -39,6 +39,13 @@ public class TestApp : BunitContext
 
     public T Get<T>() where T : notnull => Services.GetRequiredService<T>();
 
+    /// <summary>Polls until done holds, for work that ends off the renderer (saves, timers), up to the wait timeout.</summary>
+    public static async Task Until(Func<Task<bool>> done)
+    {
+        for (var i = 0; i < 150 && !await done(); i++) await Task.Delay(100);
+        Assert.True(await done());
+    }
+
     /// <summary>Signs in through the program's AuthenticationService against the stand-in's accounts.</summary>
     public Task SignIn(string email = "agent@torbelia.test", int accountTypeId = 2, string password = "Stand-In-Pass1") =>
         UserAuth.Login(Get<HttpClient>(), email, password, false, accountTypeId, WebsiteEnum.Pathfinder, null!);

@@ -129,7 +129,7 @@ public class FlexButtonTests
             new Acord { FileData = [1, 2, 3], InsuredAndMailingAddress = "Blue Oil LLC\nPO Box 7", PremisesStreet = "7 Dock Rd", PremisesCity = "Bayport", PremisesState = "NJ", PremisesZip = "07002" });
         var cut = Open(app);
         cut.FindComponent<InputFile>().UploadFiles(InputFileContent.CreateFromBinary([1, 2, 3], "acord.pdf"));
-        for (var i = 0; i < 50 && Find(await Stored(app), "InsuredZip") != "07002"; i++) await Task.Delay(100);
+        await TestApp.Until(async () => Find(await Stored(app), "InsuredZip") == "07002");
         var stored = await Stored(app);
         Assert.Equal(["Blue Oil LLC", "7 Dock Rd", "Bayport", "NJ", "07002"], Names.Select(n => Find(stored, n)));
     }
@@ -145,7 +145,7 @@ public class FlexButtonTests
         var cut = Open(app, assessed, process);
         Assert.Contains(app.Get<FlexSurveyState>().QueueToSave, a => a.QuestionDataName == "CobRevenues");
         cut.FindAll("input").First(i => i.GetAttribute("value") == "Acme Fuel").Change("Acme Fuel Inc");
-        for (var i = 0; i < 50 && Find(await Stored(app), "RevenueForCob", 1) == null; i++) await Task.Delay(100);
+        await TestApp.Until(async () => Find(await Stored(app), "RevenueForCob", 1) != null);
         var stored = await Stored(app);
         Assert.Equal(("Albany", "2 Pier St", "Fuel dealer", "$0"), (Find(stored, "InsuredCity"), Find(stored, "InsuredAddress1"), Find(stored, "SelectedCob", 1), Find(stored, "RevenueForCob", 1)));
     }

@@ -64,7 +64,7 @@ public class FlexSurveyTests
         var cut = Open(app);
         var input = cut.FindAll("input").First(i => i.GetAttribute("value") == "Acme Fuel");
         input.Change("Acme Fuel and Oil");
-        await Until(async () => Find(await Stored(app), "InsuredName") == "Acme Fuel and Oil");
+        await TestApp.Until(async () => Find(await Stored(app), "InsuredName") == "Acme Fuel and Oil");
     }
 
     [Fact]
@@ -74,14 +74,8 @@ public class FlexSurveyTests
         var cut = Open(app, "?pageNumber=2");
         cut.WaitForAssertion(() => Assert.Contains("1,500", cut.Markup));
         cut.FindAll("input").First(i => i.GetAttribute("value") == "Retail").Change("Retail shop");
-        await Until(async () => Find(await Stored(app), "CobName", 1) == "Retail shop");
+        await TestApp.Until(async () => Find(await Stored(app), "CobName", 1) == "Retail shop");
         Assert.Single(await Stored(app), a => a.QuestionDataName == "CobRevenues");
-    }
-
-    static async Task Until(Func<Task<bool>> done)
-    {
-        for (var i = 0; i < 150 && !await done(); i++) await Task.Delay(100);
-        Assert.True(await done());
     }
 
     static IEnumerable<FlexAnswer> Under(List<FlexAnswer> answers, string name, int row) =>
@@ -100,9 +94,9 @@ public class FlexSurveyTests
         cut.WaitForAssertion(() => Assert.Equal(3, cut.FindAll("tbody.datagrid-tbody > tr:has(button)").Count));
         await cut.InvokeAsync(() => cut.FindAll("tbody.datagrid-tbody > tr:has(button)")[2].QuerySelector("input")!.Change("Marine"));
         // the grid rebuilds its rows from the survey state once the saved answers come back
-        await Until(async () => await app.Renderer.Dispatcher.InvokeAsync(() => Find(app.Get<FlexSurveyState>().FullAnswerList[G], "CobName", 3)) == "Marine");
+        await TestApp.Until(async () => await app.Renderer.Dispatcher.InvokeAsync(() => Find(app.Get<FlexSurveyState>().FullAnswerList[G], "CobName", 3)) == "Marine");
         await cut.InvokeAsync(() => cut.FindAll("tbody.datagrid-tbody > tr:has(button)")[2].QuerySelector("button")!.Click());
-        await Until(async () => Find(await Stored(app), "CobName", 3) == null);
+        await TestApp.Until(async () => Find(await Stored(app), "CobName", 3) == null);
         cut.WaitForAssertion(() => Assert.Equal(2, cut.FindAll("tbody.datagrid-tbody > tr:has(button)").Count));
         Assert.Equal("Wholesale", Find(await Stored(app), "CobName", 2));
     }
@@ -119,14 +113,14 @@ public class FlexSurveyTests
         await Press("Add UST");
         cut.WaitForAssertion(() => Assert.Contains("Add UST", cut.Find(".modal-title").TextContent));
         await cut.InvokeAsync(() => cut.Find(".modal-body input").Change("U-2"));
-        await Until(async () => Tanks(await Stored(app), 1).Any(a => a.Answer == "U-2"));
+        await TestApp.Until(async () => Tanks(await Stored(app), 1).Any(a => a.Answer == "U-2"));
         await Press("Save");
         cut.WaitForAssertion(() => Assert.Empty(cut.FindAll(".modal-body")));
 
         await Press("Edit", 0);
         cut.WaitForAssertion(() => Assert.Contains(cut.FindAll(".modal-body input"), i => i.GetAttribute("value") == "U-1"));
         await cut.InvokeAsync(() => cut.FindAll(".modal-body input").First(i => i.GetAttribute("value") == "U-1").Change("U-1b"));
-        await Until(async () => Tanks(await Stored(app), 1).Any(a => a.Answer == "U-1b"));
+        await TestApp.Until(async () => Tanks(await Stored(app), 1).Any(a => a.Answer == "U-1b"));
         await Press("Save");
         cut.WaitForAssertion(() => Assert.Empty(cut.FindAll(".modal-body")));
 
@@ -140,7 +134,7 @@ public class FlexSurveyTests
 
         cut.WaitForAssertion(() => Assert.Contains("U-2", cut.Markup));
         await cut.InvokeAsync(() => cut.FindAll("tr").First(r => r.TextContent.Contains("U-2")).QuerySelectorAll("button").First(b => b.TextContent == "Delete").Click());
-        await Until(async () => !Tanks(await Stored(app), 1).Any(a => a.Answer == "U-2"));
+        await TestApp.Until(async () => !Tanks(await Stored(app), 1).Any(a => a.Answer == "U-2"));
         Assert.Equal(["U-1b"], Tanks(await Stored(app), 1).Select(a => a.Answer));
     }
 

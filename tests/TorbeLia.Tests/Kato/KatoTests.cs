@@ -95,8 +95,7 @@ public class KatoTests
         Assert.Equal("mailto:rita@z.test", page.Find("a[href^=mailto]").GetAttribute("href"));
         Assert.Contains("555-0199", page.Markup);
         var agents = app.Get<TorbeLia.Managers.AgentManager>();
-        for (var i = 0; i < 50 && (await agents.GetAgentForPathfinder(app.UserAuth.CurrentUser.AccountGuid)).BestBrokerContact?.EmployeeName != "Rita"; i++) await Task.Delay(100);
-        Assert.Equal("Rita", (await agents.GetAgentForPathfinder(app.UserAuth.CurrentUser.AccountGuid)).BestBrokerContact?.EmployeeName);
+        await TestApp.Until(async () => (await agents.GetAgentForPathfinder(app.UserAuth.CurrentUser.AccountGuid)).BestBrokerContact?.EmployeeName == "Rita");
         Assert.Equal("kato-nav-icon", page.Find("a[href^='/Kato/QuoteOptions']").ClassName);
         await page.InvokeAsync(() => page.Find("a.split-button").Click());
         Assert.EndsWith($"/Kato/QuoteOptions/{P}", app.Get<NavigationManager>().Uri);

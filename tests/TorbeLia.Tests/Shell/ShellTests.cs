@@ -111,8 +111,7 @@ public class ShellTests
         await toast.InvokeAsync(() => app.Get<ToastService>().ShowToast("Saved", ToastLevelEnum.Success, 200));
         Assert.Contains("Saved", toast.Find(".toast.bg-success").TextContent);
         // the countdown hides it off the renderer's thread; the next render shows it gone
-        for (var i = 0; i < 100 && toast.FindAll(".toast").Count > 0; i++) { await Task.Delay(100); toast.Render(_ => { }); }
-        Assert.Empty(toast.FindAll(".toast"));
+        await TestApp.Until(() => { toast.Render(_ => { }); return Task.FromResult(toast.FindAll(".toast").Count == 0); });
     }
 
     [Fact]
