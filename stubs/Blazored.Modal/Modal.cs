@@ -119,11 +119,32 @@ namespace Blazored.Modal
         }
     }
 
-    /// <summary>Cascades IModalService and renders the open modals inside that same cascade (so a modal can open another).</summary>
-    public class CascadingBlazoredModal : ComponentBase, IDisposable
+    /// <summary>Cascades IModalService around ChildContent and the open modals (so a modal can open another); showing or closing a
+    /// modal re-renders only the open modals, so the page under them stays as it is.</summary>
+    public class CascadingBlazoredModal : ComponentBase
     {
         [Inject] private IModalService ModalService { get; set; } = default!;
         [Parameter] public RenderFragment? ChildContent { get; set; }
+
+        protected override void BuildRenderTree(RenderTreeBuilder b)
+        {
+            b.OpenComponent<CascadingValue<IModalService>>(0);
+            b.AddComponentParameter(1, "Value", ModalService);
+            b.AddComponentParameter(2, "IsFixed", true);
+            b.AddComponentParameter(3, "ChildContent", (RenderFragment)(c =>
+            {
+                c.AddContent(4, ChildContent);
+                c.OpenComponent<OpenModals>(5);
+                c.CloseComponent();
+            }));
+            b.CloseComponent();
+        }
+    }
+
+    /// <summary>Renders the open modals and re-renders on every show or close.</summary>
+    internal sealed class OpenModals : ComponentBase, IDisposable
+    {
+        [Inject] private IModalService ModalService { get; set; } = default!;
 
         protected override void OnInitialized()
         {
@@ -134,22 +155,14 @@ namespace Blazored.Modal
 
         protected override void BuildRenderTree(RenderTreeBuilder b)
         {
-            b.OpenComponent<CascadingValue<IModalService>>(0);
-            b.AddComponentParameter(1, "Value", ModalService);
-            b.AddComponentParameter(2, "IsFixed", true);
-            b.AddComponentParameter(3, "ChildContent", (RenderFragment)(c =>
+            if (ModalService is not ModalService service) return;
+            foreach (var reference in service.Open)
             {
-                c.AddContent(4, ChildContent);
-                if (ModalService is not ModalService service) return;
-                foreach (var reference in service.Open)
-                {
-                    c.OpenComponent<BlazoredModalInstance>(5);
-                    c.SetKey(reference);
-                    c.AddComponentParameter(6, nameof(ModalReference), reference);
-                    c.CloseComponent();
-                }
-            }));
-            b.CloseComponent();
+                b.OpenComponent<BlazoredModalInstance>(0);
+                b.SetKey(reference);
+                b.AddComponentParameter(1, nameof(ModalReference), reference);
+                b.CloseComponent();
+            }
         }
 
         public void Dispose()

@@ -11,6 +11,7 @@ using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.Extensions.DependencyInjection;
 using TorbeLia.Components;
 using TorbeLia.Managers;
+using TorbeLia.Pages;
 using TorbeLia.Services;
 using TorbeLia.Tests.Managers;
 using ZenvotraApi.Shared;
@@ -44,10 +45,10 @@ public class FlexButtonTests
         return app;
     }
 
-    static IRenderedComponent<CascadingBlazoredModal> Open(TestApp app, Guid assessed = default, Guid processInstance = default)
+    static IRenderedComponent<CascadingBlazoredModal> Open(TestApp app, string query = "")
     {
-        var cut = app.Render<CascadingBlazoredModal>(p => p.AddChildContent<FlexComponent>(f => f
-            .Add(x => x.FlexResponseGuid, G).Add(x => x.AssessedGuid, assessed).Add(x => x.ProcessInstanceGuid, processInstance)));
+        app.Get<NavigationManager>().NavigateTo($"/FlexFrame/{G}{query}");
+        var cut = app.Render<CascadingBlazoredModal>(p => p.AddChildContent<FlexFrame>(f => f.Add(x => x.FlexResponseGuid, G)));
         cut.WaitForAssertion(() => Assert.Contains("InsuredCity?", cut.Markup), TimeSpan.FromSeconds(5));
         Thread.Sleep(200); // the question components finish their first loads
         return cut;
@@ -135,14 +136,14 @@ public class FlexButtonTests
     }
 
     [Fact]
-    public async Task Assessed_and_process_instance_prefill_is_queued_and_saved_with_the_next_answer()
+    public async Task Assessed_and_process_instance_prefill_from_the_flex_frame_address_is_queued_and_saved_with_the_next_answer()
     {
         using var app = await Start();
         var assessed = Guid.NewGuid();
         var process = Guid.NewGuid();
         await app.Api.Store<bool>("Assessed/AddAssessed", new Assessed { AssessedGuid = assessed, AssessedName = "Acme Fuel", City = "Albany", State = "NY", Zip = "12207", Address1 = "2 Pier St" });
         await app.Api.Store<bool>("ProcessInstance/AddProcessInstance", new ProcessInstance { ProcessInstanceGuid = process, PreferredClassOfBusinessGuid = Cob });
-        var cut = Open(app, assessed, process);
+        var cut = Open(app, $"?assessedGuid={assessed}&processInstanceGuid={process}");
         Assert.Contains(app.Get<FlexSurveyState>().QueueToSave, a => a.QuestionDataName == "CobRevenues");
         cut.FindAll("input").First(i => i.GetAttribute("value") == "Acme Fuel").Change("Acme Fuel Inc");
         await TestApp.Until(async () => Find(await Stored(app), "RevenueForCob", 1) != null);

@@ -139,16 +139,20 @@ public class FlexSurveyTests
     }
 
     [Fact]
-    public async Task Facility_edit_opens_the_modal_with_its_parameters_and_close_closes_it()
+    public async Task Facility_edit_opens_the_modal_with_its_parameters_and_close_closes_it_keeping_the_facility_page()
     {
         using var app = await Start();
-        var cut = Open(app, "?pageNumber=3&rowNumber=1");
-        cut.WaitForAssertion(() => Assert.Contains("U-1", cut.Markup));
-        cut.FindAll("button").First(b => b.TextContent == "Edit Facility").Click();
-        cut.WaitForAssertion(() => Assert.Contains("Edit Facility</h5>", cut.Markup.Replace("<h5 class=\"modal-title\">", "")));
+        app.Get<NavigationManager>().NavigateTo($"/FlexFrame/{G}");
+        var cut = app.Render<App>(); // the program's own router, layout and modal cascade
+        cut.WaitForAssertion(() => cut.Find("#v-pills-3-1-tab").Click());
+        cut.WaitForAssertion(() => Assert.Contains("U-1", cut.Find(".tab-pane.active").TextContent));
+        await cut.InvokeAsync(() => cut.FindAll("button").First(b => b.TextContent == "Edit Facility").Click());
+        cut.WaitForAssertion(() => Assert.Contains("Edit Facility", cut.Find(".modal-title").TextContent));
         Assert.Contains(cut.FindAll(".modal-body input"), i => i.GetAttribute("value") == "North Yard");
-        cut.Find(".btn-close").Click();
+        Assert.Contains("U-1", cut.Find(".tab-pane.active").TextContent);
+        await cut.InvokeAsync(() => cut.Find(".btn-close").Click());
         cut.WaitForAssertion(() => Assert.Empty(cut.FindAll(".modal-body")));
+        Assert.Contains("U-1", cut.Find(".tab-pane.active").TextContent);
     }
 
     [Fact]
