@@ -40,4 +40,8 @@ public class ApplicationUserRefreshJwtRequest
 
 public class ApplicationUserChangePasswordRequest
 {
+    public string? Email { get; set; }
+    public string? CurrentPassword { get; set; }
+    public string? NewPassword { get; set; }
+    public string? ConfirmPassword { get; set; }
 }

@@ -122,10 +122,18 @@ namespace ZenvotraApi.Shared.Mail
 {
     public class DirectSend
     {
+        public string? ToEmail { get; set; }
+        public string? Subject { get; set; }
+        public string? Body { get; set; }
     }
 
     public class DirectSendLog
     {
+        public string? ToEmail { get; set; }
+        public string? Subject { get; set; }
+        public DateTimeOffset SentDateTimeZoned { get; set; }
+        public bool Success { get; set; }
+        public string? Message { get; set; }
     }
 }
 
@@ -174,6 +182,8 @@ namespace ZenvotraApi.Shared.Security
 {
     public class InviteLinkPasswordUpdate
     {
+        public bool Success { get; set; }
+        public string? Message { get; set; }
     }
 }
 

@@ -67,6 +67,8 @@ public class Assessed
 
 public class BingoHomePageModel
 {
+    public Guid? InviteLinkGuid { get; set; }
+    public List<Game> Games { get; set; } = new();
 }
 
 public class BingoPlayer

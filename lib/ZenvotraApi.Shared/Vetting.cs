@@ -106,4 +106,5 @@ public class VettingProcess
 
 public class VettingProcessQuickCreateResult
 {
+    public int ProcessId { get; set; }
 }

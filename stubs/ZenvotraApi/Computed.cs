@@ -47,8 +47,11 @@ public sealed partial class Api
         ["InviteLink/SetPassword"] = r =>
         {
             var b = r.Obj;
-            var error = store.Find("InviteLink", d => Store.Eq(d, "inviteLinkGuid", Str(b, "inviteLinkGuid")) && !Expired(d)) is null ? "The invite link is unknown or expired."
+            var link = store.Find("InviteLink", d => Store.Eq(d, "inviteLinkGuid", Str(b, "inviteLinkGuid")) && !Expired(d));
+            var acct = Account("accountGuid", Str(link, "accountGuid"));
+            var error = link is null ? "The invite link is unknown or expired." : acct is null ? "No account matches the invite link."
                 : Str(b, "newPassword") == "" ? "No new password was given." : Str(b, "newPassword") != Str(b, "verifyNewPassword") ? "The passwords differ." : null;
+            if (error is null) acct!["password"] = Str(b, "newPassword");
             return O(("accountGuid", G(Str(b, "accountGuid"))), ("inviteLinkGuid", G(Str(b, "inviteLinkGuid"))), ("success", error is null), ("message", error ?? "The password was accepted."));
         },
         ["InviteLink/GetKatoBindCoverageWarrantyFromFlex"] = r =>

@@ -37,7 +37,11 @@ public class AccountsAndAgentsTests
         var l2 = await links.CreateNewInviteLink(new InviteLink { AccountGuid = b, InviteLinkTypeId = 2 });
         Assert.NotEqual(l1!.InviteLinkGuid, l2!.InviteLinkGuid);
         Assert.Equal(b, (await links.GetInviteLink(l2.InviteLinkGuid))!.AccountGuid);
-        Assert.NotNull(await links.SetPassword(new PasswordResetModel { AccountGuid = a, InviteLinkGuid = l1.InviteLinkGuid, NewPassword = "New-Pass12", VerifyNewPassword = "New-Pass12" }));
+        Assert.False((await links.SetPassword(new PasswordResetModel { AccountGuid = a, InviteLinkGuid = l1.InviteLinkGuid, NewPassword = "New-Pass12", VerifyNewPassword = "New-Pass12" }))!.Success);
+        var (insured, insuredLink) = (Guid.Parse("11111111-0000-4000-8000-000000000005"), Guid.Parse("22222222-0000-4000-8000-000000000001"));
+        Assert.True((await links.SetPassword(new PasswordResetModel { AccountGuid = insured, InviteLinkGuid = insuredLink, NewPassword = "New-Pass12", VerifyNewPassword = "New-Pass12" }))!.Success);
+        Assert.NotNull((await auth.Login("insured@torbelia.test", "New-Pass12", false, 5)).JwtToken);
+        Assert.Null((await auth.Login("insured@torbelia.test", "Stand-In-Pass1", false, 5)).JwtToken);
         Assert.Contains("/Kato/Warranty/", (await links.GetKatoBindCoverageWarrantyFromFlex(Guid.NewGuid(), Guid.NewGuid()))!.InviteUrl);
         Assert.Equal(Guid.Empty, (await links.GetInviteLink(Guid.NewGuid()))!.InviteLinkGuid);
 

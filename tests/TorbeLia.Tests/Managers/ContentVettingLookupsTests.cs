@@ -56,6 +56,8 @@ public class ContentVettingLookupsTests
         Assert.Equal(g2, Assert.Single((await games.GetByGameType(3))!).GameGuid);
         Assert.Equal(g1, Assert.Single((await games.GetGameByInviteLink(invite))!).GameGuid);
         Assert.Equal(2, (await games.GetAllGames())!.Count());
+        var home = await games.GetHomePageModel(invite);
+        Assert.Equal((invite, g1), (home!.InviteLinkGuid, Assert.Single(home.Games).GameGuid));
         Assert.Empty((await games.GetByGameType(9))!);
 
         var players = app.Get<BingoPlayerManager>();
@@ -114,7 +116,7 @@ public class ContentVettingLookupsTests
         Assert.Equal("<p>Hi</p>", Encoding.UTF8.GetString((await files.CreatePdfFromHtml("hi.pdf", "<p>Hi</p>"))!.StreamData));
         Assert.NotEmpty((await files.CreatePdfFromHtmlAndSave(new DocInfo { SourceGuid = folder, DocName = "c.pdf" }))!.StreamData);
         Assert.Equal("BidSummary-Acme.pdf", (await files.GenerateBidSummary(Guid.NewGuid(), Guid.NewGuid(), 1200m, 900m, "Acme", Guid.NewGuid()))!.DocName);
-        Assert.NotNull(await app.Get<DirectSendManager>().SendEmail(new DirectSend()));
+        Assert.Equal("ann@example.test", (await app.Get<DirectSendManager>().SendEmail(new DirectSend { ToEmail = "ann@example.test", Subject = "Quote", Body = "<p>Hi</p>" }))!.ToEmail);
     }
 
     [Fact]
@@ -158,9 +160,9 @@ public class ContentVettingLookupsTests
 
         var vetting = app.Get<VettingProcessManager>();
         await vetting.VettingProcessQuickCreate(new VettingProcess());
-        await vetting.VettingProcessQuickCreate(new VettingProcess());
-        Assert.True(await vetting.UpdateVettingProcess(new VettingProcess { ProcessId = 2 }));
-        Assert.Equal(2, (await vetting.GetVettingProcessById(2)).ProcessId);
+        var created = await vetting.VettingProcessQuickCreate(new VettingProcess());
+        Assert.True(await vetting.UpdateVettingProcess(new VettingProcess { ProcessId = created.ProcessId }));
+        Assert.Equal(2, (await vetting.GetVettingProcessById(created.ProcessId)).ProcessId);
         Assert.Equal(0, (await vetting.GetVettingProcessById(9)).ProcessId);
         Assert.Equal(pi1, (await app.Get<ReportCardManager>().BuildReportCardDetails(pi1, true, 4)).ProcessInstanceGuid);
 

@@ -55,10 +55,15 @@ public class SignInTests
     {
         using var app = new TestApp();
         await app.SignIn();
+        var change = new ApplicationUserChangePasswordRequest { Email = "agent@torbelia.test", CurrentPassword = "wrong-password", NewPassword = "New-Pass12", ConfirmPassword = "New-Pass12" };
+        Assert.Equal((false, "The current password is wrong."), await app.UserAuth.ChangePassword(app.Get<HttpClient>(), change, app.UserAuth.CurrentUser.JwtToken!, null!));
+        change.CurrentPassword = "Stand-In-Pass1";
+        Assert.Equal((true, "The password was changed."), await app.UserAuth.ChangePassword(app.Get<HttpClient>(), change, app.UserAuth.CurrentUser.JwtToken!, null!));
+        await app.SignIn();
+        Assert.Null(app.UserAuth.CurrentUser.JwtToken);
+        await app.SignIn(password: "New-Pass12");
         var first = app.UserAuth.CurrentUser;
-        var (ok, message) = await app.UserAuth.ChangePassword(app.Get<HttpClient>(), new ApplicationUserChangePasswordRequest(), first.JwtToken!, null!);
-        Assert.False(ok);
-        Assert.Equal("No new password was given.", message);
+        Assert.StartsWith("standin.", first.JwtToken);
         await app.UserAuth.RefreshJwt(app.Get<HttpClient>(), null!);
         var refreshed = app.UserAuth.CurrentUser;
         Assert.Equal((first.AccountGuid, first.Email), (refreshed.AccountGuid, refreshed.Email));
