@@ -1,5 +1,5 @@
 // The Flex survey (issue 6) and its BlazorStrap/Blazored.Modal parts (issue 3), run through the program's registrations
-// against the in-process API stand-in, on the stored survey Flex/survey.json (4 pages: applicant, revenues grid, facilities, renewal only).
+// against the in-process API stand-in, on its sample survey Data/FlexResponseSaveState.json (4 pages: applicant, revenues grid, facilities, renewal only).
 using System.Text.Json;
 using Blazored.Modal;
 using Bunit;
@@ -16,8 +16,8 @@ public class FlexSurveyTests
 {
     static readonly Guid G = Guid.Parse("6f1e2a3b-0000-4000-8000-000000000001");
 
-    static FlexResponseSaveState Survey() => JsonSerializer.Deserialize<FlexResponseSaveState>(
-        File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Flex", "survey.json")), new JsonSerializerOptions(JsonSerializerDefaults.Web))!;
+    static FlexResponseSaveState Survey() => JsonSerializer.Deserialize<List<FlexResponseSaveState>>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "FlexResponseSaveState.json")),
+        new JsonSerializerOptions(JsonSerializerDefaults.Web) { ReadCommentHandling = JsonCommentHandling.Skip })!.Single(s => s.FlexResponseGuid == G);
 
     static async Task<TestApp> Start(Action<FlexResponseSaveState>? change = null)
     {

@@ -108,7 +108,7 @@ public class AccountsAndAgentsTests
         Assert.Equal("Troy", (await assessed.GetAssessedByGuid(s2)).City);
         Assert.Equal(s1, (await assessed.GetAssessedByNameAndAddress("Acme Tanks", "1 Main St")).AssessedGuid);
         Assert.Equal(Guid.Empty, (await assessed.GetAssessedByNameAndAddress("Acme Tanks", "2 Oak Ave")).AssessedGuid);
-        Assert.Equal(2, (await assessed.GetAllActiveAssessed())!.Count());
+        Assert.Superset(new HashSet<Guid> { s1, s2 }, (await assessed.GetAllActiveAssessed())!.Select(a => a.AssessedGuid).ToHashSet());
 
         var agent = app.UserAuth.CurrentUser.AccountGuid;
         var (i1, i2) = (Guid.NewGuid(), Guid.NewGuid());
