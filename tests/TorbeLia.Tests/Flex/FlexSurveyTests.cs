@@ -144,7 +144,9 @@ public class FlexSurveyTests
         using var app = await Start();
         app.Get<NavigationManager>().NavigateTo($"/FlexFrame/{G}");
         var cut = app.Render<App>(); // the program's own router, layout and modal cascade
-        cut.WaitForAssertion(() => cut.Find("#v-pills-3-1-tab").Click());
+        cut.WaitForAssertion(() => Assert.Contains("Tank Facilities Added", cut.Markup));
+        Thread.Sleep(300); // the question components finish their first loads
+        await cut.InvokeAsync(() => cut.Find("#v-pills-3-1-tab").Click());
         cut.WaitForAssertion(() => Assert.Contains("U-1", cut.Find(".tab-pane.active").TextContent));
         await cut.InvokeAsync(() => cut.FindAll("button").First(b => b.TextContent == "Edit Facility").Click());
         cut.WaitForAssertion(() => Assert.Contains("Edit Facility", cut.Find(".modal-title").TextContent));
