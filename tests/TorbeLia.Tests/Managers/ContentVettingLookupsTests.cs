@@ -184,7 +184,7 @@ public class ContentVettingLookupsTests
     {
         using var app = new TestApp();
         await app.SignIn();
-        var (roofing, fuel) = (Guid.NewGuid(), Guid.NewGuid());
+        var (roofing, fuel) = (Guid.Parse("c0b00000-0000-4000-8000-000000000001"), Guid.Parse("c0b00000-0000-4000-8000-000000000002")); // no "999" in them
         app.Put("ClassOfBusiness", new ClassOfBusiness { ClassOfBusinessGuid = roofing, CobName = "Roofing", NaicsCode = "238160" },
             new ClassOfBusiness { ClassOfBusinessGuid = fuel, CobName = "Fuel Dealers", NaicsCode = "457210" });
         app.Put("ClaimsTemplate", new ClaimsTemplate { Id = 1, TemplateName = "Auto" }, new ClaimsTemplate { Id = 2, TemplateName = "Property" });
