@@ -1,10 +1,13 @@
 // Test helpers: the API stand-in run in-process, and a bUnit context with the program's own registrations.
+using Blazored.Modal;
 using Bunit;
+using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.Extensions.DependencyInjection;
 using System.Net.Http.Json;
 using TorbeLia.Helpers;
+using TorbeLia.Pages;
 using TorbeLia.Services.Interfaces;
 
 namespace TorbeLia.Tests;
@@ -44,6 +47,16 @@ public class TestApp : BunitContext
     {
         for (var i = 0; i < 150 && !await done(); i++) await Task.Delay(100);
         Assert.True(await done());
+    }
+
+    /// <summary>Opens the survey page /FlexFrame/{guid}{query} inside the modal cascade and waits until it shows loadedText.</summary>
+    public IRenderedComponent<CascadingBlazoredModal> OpenFlexFrame(Guid flexResponseGuid, string query, string loadedText)
+    {
+        Get<NavigationManager>().NavigateTo($"/FlexFrame/{flexResponseGuid}{query}");
+        var cut = Render<CascadingBlazoredModal>(p => p.AddChildContent<FlexFrame>(f => f.Add(x => x.FlexResponseGuid, flexResponseGuid)));
+        cut.WaitForAssertion(() => Assert.Contains(loadedText, cut.Markup), TimeSpan.FromSeconds(5));
+        Thread.Sleep(300); // the question components finish their first loads
+        return cut;
     }
 
     /// <summary>Signs in through the program's AuthenticationService against the stand-in's accounts.</summary>

@@ -11,7 +11,6 @@ using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.Extensions.DependencyInjection;
 using TorbeLia.Components;
 using TorbeLia.Managers;
-using TorbeLia.Pages;
 using TorbeLia.Services;
 using TorbeLia.Tests.Managers;
 using ZenvotraApi.Shared;
@@ -45,14 +44,7 @@ public class FlexButtonTests
         return app;
     }
 
-    static IRenderedComponent<CascadingBlazoredModal> Open(TestApp app, string query = "")
-    {
-        app.Get<NavigationManager>().NavigateTo($"/FlexFrame/{G}{query}");
-        var cut = app.Render<CascadingBlazoredModal>(p => p.AddChildContent<FlexFrame>(f => f.Add(x => x.FlexResponseGuid, G)));
-        cut.WaitForAssertion(() => Assert.Contains("InsuredCity?", cut.Markup), TimeSpan.FromSeconds(5));
-        Thread.Sleep(200); // the question components finish their first loads
-        return cut;
-    }
+    static IRenderedComponent<CascadingBlazoredModal> Open(TestApp app, string query = "") => app.OpenFlexFrame(G, query, "InsuredCity?");
 
     static void Click(IRenderedComponent<CascadingBlazoredModal> cut, FlexButtonEnum button) =>
         cut.WaitForAssertion(() => cut.FindAll("button").First(b => b.TextContent.Trim() == button.ToString()).Click());

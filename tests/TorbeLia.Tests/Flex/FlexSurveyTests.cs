@@ -6,7 +6,6 @@ using Bunit;
 using FlexLibrary;
 using Microsoft.AspNetCore.Components;
 using TorbeLia.Managers;
-using TorbeLia.Pages;
 using TorbeLia.Services;
 using ZenvotraApi.Shared;
 
@@ -29,14 +28,7 @@ public class FlexSurveyTests
         return app;
     }
 
-    static IRenderedComponent<CascadingBlazoredModal> Open(TestApp app, string query = "")
-    {
-        app.Get<NavigationManager>().NavigateTo($"/FlexFrame/{G}{query}");
-        var cut = app.Render<CascadingBlazoredModal>(p => p.AddChildContent<FlexFrame>(f => f.Add(x => x.FlexResponseGuid, G)));
-        cut.WaitForAssertion(() => Assert.Contains("Facilities", cut.Markup), TimeSpan.FromSeconds(5));
-        Thread.Sleep(300); // the question components finish their first loads
-        return cut;
-    }
+    static IRenderedComponent<CascadingBlazoredModal> Open(TestApp app, string query = "") => app.OpenFlexFrame(G, query, "Facilities");
 
     static async Task<List<FlexAnswer>> Stored(TestApp app) =>
         (await app.Get<FlexResponseSaveStateManager>().GetFlexResponseSaveState(G)).Answers.FlexAnswers;
