@@ -72,7 +72,7 @@ namespace TorbeLia.Components
 			{
 				builder.OpenElement(tooltipSequence, "i");
 				builder.AddAttribute(tooltipSequence + 1, "class", "tooltip-icon fa fa-question-circle");
-				builder.AddAttribute(tooltipSequence + 2, "data-bs-toogle", "tooltip");
+				builder.AddAttribute(tooltipSequence + 2, "data-bs-toggle", "tooltip");
 				builder.AddAttribute(tooltipSequence + 3, "data-bs-placement", "top");
 				builder.AddAttribute(tooltipSequence + 4, "title", Question.ToolTip);
 				builder.CloseElement();

@@ -6,7 +6,7 @@ using TorbeLia.Shared;
 
 namespace TorbeLia.Components;
 
-public class CloneTankComponentBase : DataTypeComponent
+public class CloneTankComponentBase : DataTypeComponent, IDisposable
 {
     [Parameter] public int ClonedFrom { get; set; }
 
@@ -31,6 +31,11 @@ public class CloneTankComponentBase : DataTypeComponent
         GetDefaults();
         SurveyState.OnChange += SurveyState_OnChange;
         await base.OnInitializedAsync();
+    }
+
+    public void Dispose()
+    {
+        SurveyState.OnChange -= SurveyState_OnChange;
     }
 
     private void SurveyState_OnChange()

@@ -10,7 +10,7 @@ using ZenvotraApi.Shared;
 
 namespace TorbeLia.Components
 {
-    public class ComboboxComponentBase : DataTypeComponent
+    public class ComboboxComponentBase : DataTypeComponent, IDisposable
     {
         [Inject] protected StateManager StateManager { get; set; }
 
@@ -38,6 +38,11 @@ namespace TorbeLia.Components
         public async Task ShowVideoModal()
         {
             await VideoModal.ShowModal();
+        }
+
+        public void Dispose()
+        {
+            SurveyState.OnChange -= SurveyState_OnChange;
         }
 
         private void SurveyState_OnChange()

@@ -6,7 +6,7 @@ using TorbeLia.Shared;
 
 namespace TorbeLia.Components;
 
-public class DataGridComponentBase : DataTypeComponent
+public class DataGridComponentBase : DataTypeComponent, IDisposable
 {
     public int ParentRowNumber { get; set; } = 1;
 
@@ -42,6 +42,11 @@ public class DataGridComponentBase : DataTypeComponent
         await DeleteRow(row);
 
         this.StateHasChanged();
+    }
+
+    public void Dispose()
+    {
+        SurveyState.OnChange -= SurveyState_OnChange;
     }
 
     private void SurveyState_OnChange()

@@ -9,7 +9,7 @@ using System;
 
 namespace TorbeLia.Components;
 
-public class FacilityDetailsDataGridComponenntBase : DataTypeComponent
+public class FacilityDetailsDataGridComponenntBase : DataTypeComponent, IDisposable
 {
     public List<FlexQuestion> ChildQuestionList { get; set; } = new List<FlexQuestion>();
     public int HighestRowNumber { get; set; }
@@ -24,6 +24,11 @@ public class FacilityDetailsDataGridComponenntBase : DataTypeComponent
         SurveyState.OnChange += SurveyState_OnChange;
 
         await base.OnInitializedAsync();
+    }
+
+    public void Dispose()
+    {
+        SurveyState.OnChange -= SurveyState_OnChange;
     }
 
     private void SurveyState_OnChange()

@@ -9,7 +9,7 @@ using System;
 
 namespace TorbeLia.Components;
 
-public class FacilityOverviewDataGridComponentBase : DataTypeComponent
+public class FacilityOverviewDataGridComponentBase : DataTypeComponent, IDisposable
 {
     public List<FlexQuestion> ChildQuestionList { get; set; } = new List<FlexQuestion>();
     public int HighestRowNumber { get; set; }
@@ -39,6 +39,11 @@ public class FacilityOverviewDataGridComponentBase : DataTypeComponent
         SurveyState.OnChange += SurveyState_OnChange;
 
         await base.OnInitializedAsync();
+    }
+
+    public void Dispose()
+    {
+        SurveyState.OnChange -= SurveyState_OnChange;
     }
 
     private void SurveyState_OnChange()
@@ -73,6 +78,7 @@ public class FacilityOverviewDataGridComponentBase : DataTypeComponent
         }
 
      
+        ChildQuestionList.Clear();
         foreach (var childQuestion in Question.ChildQuestions)
         {
             ChildQuestionList.Add(childQuestion);

@@ -112,7 +112,7 @@ public sealed partial class Api
         ["Doc/GenerateFederatedQuoteDoc"] = r => store.Upsert("DocModel", O(("docGuid", ""), ("sourceGuid", G(r.Q("invoiceGuid"))),
             ("fileName", $"FederatedQuote-{r.Q("invoiceGuid")}.pdf"), ("fileBytes", Bytes($"Federated quote for invoice {r.Q("invoiceGuid")}")), ("createdZoned", Now())), "docGuid"),
         ["Doc/GetFullFilePathBySourceAndName"] = r => O(("sourceGuid", G(r.Q("sourceGuid"))), ("fileName", r.Q("fileName")), ("filePath", $"{r.Q("sourceGuid")}/{r.Q("fileName")}")),
-        ["DocInfo/CreatePdfFromHtml"] = r => O(("docName", r.Q("fileName")), ("streamData", Bytes(r.Q("bodyHtml") ?? ""))),
+        ["DocInfo/CreatePdfFromHtml"] = r => O(("docName", r.Q("fileName")), ("streamData", Bytes(r.Text ?? ""))),
         ["DocInfo/CreatePdfFromHtmlAndSave"] = r =>
         {
             var doc = r.Obj;

@@ -26,9 +26,9 @@ public static class ErrorLogHelper
         {
             Error = errorMarkdownText,
             DateTimeStampZoned = DateTimeOffset.Now,
-            ErrorSignature = "DataTypeComponent.IsValid",
+            ErrorSignature = $"{ex.TargetSite?.DeclaringType?.FullName}.{ex.TargetSite?.Name}",
             TriggeredByUser = "",
-            ErrorSource = "DataTypeComponent.IsValid"
+            ErrorSource = ex.Source
         };
 
         return errorLog;

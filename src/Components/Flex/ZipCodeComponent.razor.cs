@@ -29,7 +29,7 @@ namespace TorbeLia.Components
                         {
                             __builder.OpenElement(7, "i");
                             __builder.AddAttribute(8, "class", "tooltip-icon fa fa-question-circle");
-                            __builder.AddAttribute(9, "data-bs-toogle", "tooltip");
+                            __builder.AddAttribute(9, "data-bs-toggle", "tooltip");
                             __builder.AddAttribute(10, "data-bs-placement", "top");
                             __builder.AddAttribute(11, "title", Question.ToolTip);
                             __builder.CloseElement();
@@ -56,7 +56,7 @@ namespace TorbeLia.Components
                         {
                             __builder.OpenElement(19, "i");
                             __builder.AddAttribute(20, "class", "tooltip-icon fa fa-question-circle");
-                            __builder.AddAttribute(21, "data-bs-toogle", "tooltip");
+                            __builder.AddAttribute(21, "data-bs-toggle", "tooltip");
                             __builder.AddAttribute(22, "data-bs-placement", "top");
                             __builder.AddAttribute(23, "title", Question.ToolTip);
                             __builder.CloseElement();

@@ -209,8 +209,16 @@ namespace TorbeLia.Components
                     }
                     else
                     {
-                        nextParent.ChildAnswers.Add(answer);
-                        return nextParent;
+                        // a copy: the cached answer of the survey state stays as it is
+                        return new FlexAnswer()
+                        {
+                            Answer = nextParent.Answer,
+                            QuestionDataName = nextParent.QuestionDataName,
+                            RowNumber = nextParent.RowNumber,
+                            FlexResponseGuid = FlexResponseGuid,
+                            SavedBySecurityAccountGuid = UserAuth?.CurrentUser.AccountGuid ?? Guid.Empty,
+                            ChildAnswers = [answer]
+                        };
                     }
                 }
                 else { return answer; }
@@ -393,30 +401,35 @@ namespace TorbeLia.Components
                                 break;
 
                             case FlexDataTypeEnum.Yesno:
+                                // an empty answer sets no variable
+                                if (!bool.TryParse(answer.Answer, out var yesNo))
+                                    break;
                                 if (answer.RowNumber != 0)
-                                    SurveyState.VariableHolder.SetVariable(answer.QuestionDataName, answer.RowNumber, parentRowNumber, bool.Parse(answer.Answer));
+                                    SurveyState.VariableHolder.SetVariable(answer.QuestionDataName, answer.RowNumber, parentRowNumber, yesNo);
                                 else
-                                    SurveyState.VariableHolder.SetVariable(answer.QuestionDataName, bool.Parse(answer.Answer));
+                                    SurveyState.VariableHolder.SetVariable(answer.QuestionDataName, yesNo);
                                 break;
 
                             case FlexDataTypeEnum.Date:
+                                if (!DateTime.TryParse(answer.Answer, out var date))
+                                    break;
                                 if (answer.RowNumber != 0)
-                                    SurveyState.VariableHolder.SetVariable(answer.QuestionDataName, answer.RowNumber, parentRowNumber, DateTime.Parse(answer.Answer));
+                                    SurveyState.VariableHolder.SetVariable(answer.QuestionDataName, answer.RowNumber, parentRowNumber, date);
                                 else
-                                    SurveyState.VariableHolder.SetVariable(answer.QuestionDataName, DateTime.Parse(answer.Answer));
+                                    SurveyState.VariableHolder.SetVariable(answer.QuestionDataName, date);
                                 break;
 
                             case FlexDataTypeEnum.Money:
                             case FlexDataTypeEnum.Percentage:
                             case FlexDataTypeEnum.Number:
-                                if (answer.RowNumber != 0)
+                                if (answer.RowNumber != 0 && double.TryParse(answer.Answer?.Replace("$", "").Replace("₱", "").Replace("%", ""), out var rowValue))
                                     SurveyState.VariableHolder.SetVariable(
                                         answer.QuestionDataName,
                                         answer.RowNumber,
                                         parentRowNumber,
-                                        double.Parse(answer.Answer.Replace("$", "").Replace("₱", "").Replace("%", ""))
+                                        rowValue
                                     );
-                                else if (double.TryParse(answer.Answer.Replace("$", "").Replace("₱", "").Replace("%", ""), out var value))
+                                else if (answer.RowNumber == 0 && double.TryParse(answer.Answer?.Replace("$", "").Replace("₱", "").Replace("%", ""), out var value))
                                     SurveyState.VariableHolder.SetVariable(answer.QuestionDataName, value);
                                 break;
 

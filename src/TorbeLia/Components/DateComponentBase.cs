@@ -8,7 +8,7 @@ using TorbeLia.Services;
 
 namespace TorbeLia.Components
 {
-    public class DateComponentBase : DataTypeComponent
+    public class DateComponentBase : DataTypeComponent, IDisposable
     {
         public DateTime? selectedDate = null;
 
@@ -28,6 +28,11 @@ namespace TorbeLia.Components
         public async Task ShowVideoModal()
         {
             await VideoModal.ShowModal();
+        }
+
+        public void Dispose()
+        {
+            SurveyState.OnChange -= SurveyState_OnChange;
         }
 
         private void SurveyState_OnChange()
@@ -96,7 +101,7 @@ namespace TorbeLia.Components
 
         private void HandleParentQuestion(FlexAnswer existingAnswer)
         {
-            if (existingAnswer != null)
+            if (!string.IsNullOrEmpty(existingAnswer?.Answer))
             {
                 DateValue = DateTime.Parse(existingAnswer.Answer);
             }
@@ -116,7 +121,7 @@ namespace TorbeLia.Components
             else if (Question.DefaultOrCalc == "@EffectiveDate+1Year")
             {
                 var effectiveDateAnswer = FindExistingAnswer("EffectiveDate");
-                if (effectiveDateAnswer != null)
+                if (!string.IsNullOrEmpty(effectiveDateAnswer?.Answer))
                 {
                     DateValue = DateTime.Parse(effectiveDateAnswer.Answer).AddYears(1);
                     SaveNewAnswer(DateValue.ToString());
@@ -131,6 +136,11 @@ namespace TorbeLia.Components
             {
                 DateValue = parsedDate;
             }
+            else
+            {
+                // a cleared date keeps no value
+                DateValue = DateTime.MinValue;
+            }
             SetupVariableHolder();
 
             if(this.RowNumber == 0)
@@ -144,7 +154,7 @@ namespace TorbeLia.Components
 
             if (await IsValidAsync())
             {
-                await SaveNewAnswer(DateValue.ToString());
+                await SaveNewAnswer(date.HasValue ? DateValue.ToString() : "");
             }
             await InvokeAsync(() =>
             {

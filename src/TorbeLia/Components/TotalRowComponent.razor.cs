@@ -11,7 +11,7 @@ using ZenvotraApi.Shared;
 
 namespace TorbeLia.Components;
 
-public class TotalRowComponentBase : DataTypeComponent
+public class TotalRowComponentBase : DataTypeComponent, IDisposable
 {
     public Dictionary<FlexQuestion, string> ChildQuestionValues { get; set; } = new Dictionary<FlexQuestion, string>();
     protected override async Task OnInitializedAsync()
@@ -19,6 +19,11 @@ public class TotalRowComponentBase : DataTypeComponent
         LoadTotals();
         SurveyState.OnChange += SurveyState_OnChange;
         await base.OnInitializedAsync();
+    }
+
+    public void Dispose()
+    {
+        SurveyState.OnChange -= SurveyState_OnChange;
     }
 
     private void SurveyState_OnChange()
@@ -68,7 +73,7 @@ public class TotalRowComponentBase : DataTypeComponent
                     {
                         foreach (FlexAnswer? r in checkList.Where(r => r?.QuestionDataName == item.DataName).ToList())
                         {
-                            count += decimal.Parse(r.Answer);
+                            count += decimal.TryParse(r.Answer, out var value) ? value : 0;
                         }
                     }
 
@@ -82,7 +87,7 @@ public class TotalRowComponentBase : DataTypeComponent
                     {
                         foreach (FlexAnswer r in checkList.Where(r => r.QuestionDataName == item.DataName).ToList())
                         {
-                            count += decimal.Parse(r.Answer.Replace("$", ""));
+                            count += decimal.TryParse(r.Answer?.Replace("$", ""), out var value) ? value : 0;
                         }
                     }
 

@@ -14,7 +14,7 @@ using System.Runtime.InteropServices;
 
 namespace TorbeLia.Components;
 
-public class VerticalDataGridComponentBase : DataTypeComponent
+public class VerticalDataGridComponentBase : DataTypeComponent, IDisposable
 {
     public class AnswerRow
     {
@@ -37,6 +37,11 @@ public class VerticalDataGridComponentBase : DataTypeComponent
         GetDefaults();
         SurveyState.OnChange += SurveyState_OnChange;
         await base.OnInitializedAsync();
+    }
+
+    public void Dispose()
+    {
+        SurveyState.OnChange -= SurveyState_OnChange;
     }
 
     private void SurveyState_OnChange()

@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 
 namespace TorbeLia.Components
 {
-    public class VideoComponentBase : DataTypeComponent
+    public class VideoComponentBase : DataTypeComponent, IDisposable
     {
         [Parameter]
         public string VideoURL { get; set; }
@@ -41,6 +41,11 @@ namespace TorbeLia.Components
                 DetermineVisibility();
                 DetermineWidth();
             }
+        }
+
+        public void Dispose()
+        {
+            SurveyState.OnChange -= SurveyState_OnChange;
         }
 
         private void SurveyState_OnChange()

@@ -5,7 +5,7 @@ using TorbeLia.Models;
 
 namespace TorbeLia.Shared;
 
-public class ZipCodeComponentBase :DataTypeComponent
+public class ZipCodeComponentBase :DataTypeComponent, IDisposable
 {
     [Parameter]
     public Guid FlexVersionGuid { get; set; }
@@ -34,6 +34,11 @@ public class ZipCodeComponentBase :DataTypeComponent
         await VideoModal.ShowModal();
     }
 
+
+    public void Dispose()
+    {
+        SurveyState.OnChange -= SurveyState_OnChange;
+    }
 
     private void SurveyState_OnChange()
     {

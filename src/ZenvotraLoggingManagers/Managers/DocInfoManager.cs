@@ -78,11 +78,11 @@ namespace TorbeLia.Managers
         public async Task<DocInfo?> CreatePdfFromHtml(string fileName, string bodyHtml)
         {
             var uri = new QueryStringBuilder("/DocInfo/CreatePdfFromHtml")
-                .Add("fileName", fileName)
-                .Add("bodyHtml", bodyHtml);
+                .Add("fileName", fileName);
 
+            // the HTML goes in the body: in the query string it would outgrow the address length limits
             var api = new ZenvotraComponentApiBase(HttpClient);
-            return await api.GetAsync<DocInfo?>(uri.ToString(), UserAuth?.CurrentUser?.JwtToken);
+            return await api.PostAsync<DocInfo?, string>(uri.ToString(), bodyHtml, UserAuth?.CurrentUser?.JwtToken);
         }
 
         public async Task<DocInfo?> CreatePdfFromHtmlAndSave(DocInfo docInfo)

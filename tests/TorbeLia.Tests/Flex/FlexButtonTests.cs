@@ -38,7 +38,7 @@ public class FlexButtonTests
                 NewFlexPages = [new() { PageNumber = 1, PageTitle = "Applicant", DataNamesOnPage = [.. Names],
                     FlexButtons = buttons.Select((b, i) => new FlexButton { ButtonActionId = b, ButtonText = b.ToString(), SortOrder = i }).ToList() }],
                 FlexQuestions = Names.Select(n => new FlexQuestion { DataName = n, DataType = FlexDataTypeEnum.String, QuestionText = n + "?" }).ToList() } },
-            Answers = new() { IsCleared = cleared, FlexAnswers = [A("InsuredName", "Acme Fuel"), A("InsuredAddress1", address), A("InsuredZip", "10001"), .. more ?? []] },
+            Answers = new() { IsCleared = cleared, FlexAnswers = [A("InsuredName", "Acme Fuel"), .. address is null ? new List<FlexAnswer>() : [A("InsuredAddress1", address)], A("InsuredZip", "10001"), .. more ?? []] },
         });
         await app.SignIn();
         return app;
@@ -73,6 +73,18 @@ public class FlexButtonTests
             var cut = Open(app);
             Click(cut, FlexButtonEnum.OpenLinkedInsuredModal);
             cut.WaitForAssertion(() => Assert.Contains("Insured Name, Address and Zip Code are required", cut.Markup));
+        }
+        using (var app = await Start(address: null, buttons: FlexButtonEnum.OpenLinkedInsuredModal))
+        {
+            var cut = Open(app);
+            Click(cut, FlexButtonEnum.OpenLinkedInsuredModal);
+            cut.WaitForAssertion(() => Assert.Contains("Insured Name, Address and Zip Code are required", cut.Markup));
+        }
+        using (var app = await Start(more: [A("InsuredZip", "10001")], buttons: FlexButtonEnum.OpenLinkedInsuredModal))
+        {
+            var cut = Open(app);
+            Click(cut, FlexButtonEnum.OpenLinkedInsuredModal);
+            cut.WaitForAssertion(() => Assert.Contains("We may have a previous submission", cut.Markup));
         }
         using (var app = await Start(buttons: FlexButtonEnum.OpenLinkedInsuredModal))
         {
@@ -136,7 +148,11 @@ public class FlexButtonTests
         await app.Api.Store<bool>("Assessed/AddAssessed", new Assessed { AssessedGuid = assessed, AssessedName = "Acme Fuel", City = "Albany", State = "NY", Zip = "12207", Address1 = "2 Pier St" });
         await app.Api.Store<bool>("ProcessInstance/AddProcessInstance", new ProcessInstance { ProcessInstanceGuid = process, PreferredClassOfBusinessGuid = Cob });
         var cut = Open(app, $"?assessedGuid={assessed}&processInstanceGuid={process}");
-        Assert.Contains(app.Get<FlexSurveyState>().QueueToSave, a => a.QuestionDataName == "CobRevenues");
+        var state = app.Get<FlexSurveyState>();
+        Assert.Contains(state.QueueToSave, a => a.QuestionDataName == "CobRevenues");
+        // the assessed's address takes the place of the stored one, and only the prefill is queued
+        Assert.Equal(["2 Pier St"], await app.Renderer.Dispatcher.InvokeAsync(() => state.FullAnswerList[G].Where(a => a.QuestionDataName == "InsuredAddress1").Select(a => a.Answer).ToList()));
+        Assert.DoesNotContain(state.QueueToSave, a => a.Answer == "1 Main St");
         cut.FindAll("input").First(i => i.GetAttribute("value") == "Acme Fuel").Change("Acme Fuel Inc");
         await TestApp.Until(async () => Find(await Stored(app), "RevenueForCob", 1) != null);
         var stored = await Stored(app);

@@ -1,10 +1,12 @@
 // The Flex survey (issue 6) and its BlazorStrap/Blazored.Modal parts (issue 3), run through the program's registrations
 // against the in-process API stand-in, on its sample survey Data/FlexResponseSaveState.json (4 pages: applicant, revenues grid, facilities, renewal only).
+using System.Reflection;
 using System.Text.Json;
 using Blazored.Modal;
 using Bunit;
 using FlexLibrary;
 using Microsoft.AspNetCore.Components;
+using TorbeLia.Components;
 using TorbeLia.Managers;
 using TorbeLia.Services;
 using ZenvotraApi.Shared;
@@ -94,6 +96,23 @@ public class FlexSurveyTests
     }
 
     [Fact]
+    public async Task A_tank_answer_is_sent_under_a_copy_of_its_stored_facility()
+    {
+        using var app = await Start();
+        var cut = Open(app, "?pageNumber=3&rowNumber=1");
+        var state = app.Get<FlexSurveyState>();
+        await cut.InvokeAsync(() =>
+        {
+            var facility = state.FullAnswerList[G].Single(a => a.QuestionDataName == "FacilityDetails" && a.RowNumber == 1);
+            var children = facility.ChildAnswers.Count;
+            var sent = cut.FindComponent<FlexComponent>().Instance.BuildAnswerToSend("U-9", 2, 1, state.GetQuestion("TankIdUst"));
+            Assert.Equal(("FacilityDetails", 1), (sent.QuestionDataName, sent.RowNumber));
+            Assert.Equal("U-9", Assert.Single(Assert.Single(sent.ChildAnswers).ChildAnswers).Answer);
+            Assert.Equal(children, facility.ChildAnswers.Count);
+        });
+    }
+
+    [Fact]
     public async Task Tanks_are_added_edited_cloned_to_another_facility_and_deleted()
     {
         using var app = await Start();
@@ -172,6 +191,54 @@ public class FlexSurveyTests
     }
 
     [Fact]
+    public async Task Empty_yes_no_date_and_grid_amount_answers_set_no_rule_value_and_add_nothing_to_the_total()
+    {
+        using var app = await Start(s =>
+        {
+            foreach (var a in Flat(s.Answers.FlexAnswers).Where(a => a.QuestionDataName is "HasClaims" or "EffectiveDate" || a is { QuestionDataName: "RevenueForCob", RowNumber: 1 }))
+                a.Answer = "";
+        });
+        var cut = Open(app);
+        Assert.DoesNotContain("Describe the claims", cut.Markup);
+        cut.FindAll("a").First(a => a.TextContent.Trim() == "Revenues").Click();
+        cut.WaitForAssertion(() => Assert.Contains(cut.FindAll("th"), th => th.TextContent == 500m.ToString("c0")));
+    }
+
+    [Fact]
+    public async Task Clearing_an_amount_or_a_date_saves_the_answer_empty()
+    {
+        using var app = await Start();
+        var cut = Open(app);
+        cut.FindAll("input").First(i => i.GetAttribute("value")?.Contains("50,000") == true).Change("");
+        await TestApp.Until(async () => Find(await Stored(app), "Payroll") == "");
+        cut.Find("input[type=date]").Change("");
+        await TestApp.Until(async () => Find(await Stored(app), "EffectiveDate") == "");
+        cut.WaitForAssertion(() => Assert.Equal("", cut.Find("input[type=date]").GetAttribute("value") ?? ""));
+    }
+
+    [Fact]
+    public async Task Closing_a_modal_and_leaving_the_survey_release_the_question_components()
+    {
+        using var app = await Start();
+        var state = app.Get<FlexSurveyState>();
+        int Handlers() => (typeof(FlexSurveyState).GetField("OnChange", BindingFlags.Instance | BindingFlags.NonPublic)!.GetValue(state) as Delegate)?.GetInvocationList().Length ?? 0;
+        var cut = Open(app, "?pageNumber=3&rowNumber=1");
+        cut.WaitForAssertion(() => Assert.Contains("U-1", cut.Markup));
+        await cut.InvokeAsync(() => cut.FindAll("button").First(b => b.TextContent == "Edit").Click());
+        cut.WaitForAssertion(() => Assert.NotEmpty(cut.FindAll(".modal-body")));
+        await cut.InvokeAsync(() => cut.Find(".btn-close").Click());
+        cut.WaitForAssertion(() => Assert.Empty(cut.FindAll(".modal-body")));
+        foreach (var (tab, shown) in new[] { ("Applicant", "Insured name"), ("Revenues", "Add revenue") })
+        {
+            await cut.InvokeAsync(() => cut.FindAll("a").First(a => a.TextContent.Trim() == tab).Click());
+            cut.WaitForAssertion(() => Assert.Contains(shown, cut.Markup));
+        }
+        Assert.NotEqual(0, Handlers());
+        await app.DisposeComponentsAsync();
+        Assert.Equal(0, Handlers());
+    }
+
+    [Fact]
     public void Survey_state_lookups_find_answers_by_row_and_depth()
     {
         var state = new FlexSurveyState();
@@ -202,5 +269,44 @@ public class FlexSurveyTests
         Assert.Empty(state.QueueToSave);
         var stored = await Stored(app);
         Assert.Equal(("One", "10001"), (Find(stored, "InsuredName"), Find(stored, "InsuredZip")));
+    }
+
+    /// <summary>Answers a save itself (a response) or passes it on to the stand-in (null).</summary>
+    sealed class Saves(Func<HttpResponseMessage?> answer) : DelegatingHandler
+    {
+        protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken token) =>
+            answer() is { } response ? Task.FromResult(response) : base.SendAsync(request, token);
+    }
+
+    [Fact]
+    public async Task A_failed_save_keeps_its_answers_queued_and_answers_given_during_saves_are_saved_after_them()
+    {
+        using var app = await Start();
+        var state = app.Get<FlexSurveyState>();
+        FlexDefinitionManager manager = null!;
+        FlexAnswer Answer(string name, string value) => new() { FlexResponseGuid = G, QuestionDataName = name, Answer = value };
+        HttpResponseMessage? Queue(string name, string value) { Assert.True(state.AddToQueue(Answer(name, value), manager).Result); return null; }
+        var calls = 0;
+        manager = new FlexDefinitionManager(new HttpClient(new Saves(() => ++calls switch
+        {
+            1 or 7 => new HttpResponseMessage { Content = new StringContent("false") },
+            2 => throw new HttpRequestException("offline"),
+            3 => Queue("InsuredCity", "Albany"), // given while a batch is saving
+            4 => Queue("InsuredState", "NY"),
+            6 => Queue("Employees", "7"),
+            _ => null,
+        }) { InnerHandler = app.Api.Server.CreateHandler() }) { BaseAddress = app.Api.Server.BaseAddress }, app.UserAuth);
+
+        Assert.False(await state.AddToQueue(Answer("InsuredName", "One"), manager));
+        await Assert.ThrowsAsync<HttpRequestException>(() => state.AddToQueue(Answer("InsuredZip", "10001"), manager));
+        Assert.Equal(["One", "10001"], state.QueueToSave.Select(a => a.Answer));
+        Assert.True(await state.AddToQueue(Answer("InsuredAddress1", "2 Pier St"), manager));
+        Assert.Empty(state.QueueToSave);
+        var stored = await Stored(app);
+        Assert.Equal(["One", "10001", "2 Pier St", "Albany", "NY"], new[] { "InsuredName", "InsuredZip", "InsuredAddress1", "InsuredCity", "InsuredState" }.Select(n => Find(stored, n)));
+
+        Assert.False(await state.AddToQueue(Answer("Payroll", "$9"), manager));
+        Assert.Equal("$9", Find(await Stored(app), "Payroll"));
+        Assert.Equal("7", Assert.Single(state.QueueToSave).Answer);
     }
 }

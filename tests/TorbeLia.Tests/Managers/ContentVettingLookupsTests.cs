@@ -114,6 +114,8 @@ public class ContentVettingLookupsTests
         Assert.Equal("b.pdf", Assert.Single((await files.GetDocInfoByGuid(folder))!).DocName);
         Assert.Single((await files.GetSalesAndMarketingFoldersAndDocs())!);
         Assert.Equal("<p>Hi</p>", Encoding.UTF8.GetString((await files.CreatePdfFromHtml("hi.pdf", "<p>Hi</p>"))!.StreamData));
+        var longPage = "<p>" + string.Concat(Enumerable.Repeat("A quote line. ", 5000)) + "</p>"; // longer than an address may be
+        Assert.Equal(longPage, Encoding.UTF8.GetString((await files.CreatePdfFromHtml("long.pdf", longPage))!.StreamData));
         Assert.NotEmpty((await files.CreatePdfFromHtmlAndSave(new DocInfo { SourceGuid = folder, DocName = "c.pdf" }))!.StreamData);
         Assert.Equal("BidSummary-Acme.pdf", (await files.GenerateBidSummary(Guid.NewGuid(), Guid.NewGuid(), 1200m, 900m, "Acme", Guid.NewGuid()))!.DocName);
         Assert.Equal("ann@example.test", (await app.Get<DirectSendManager>().SendEmail(new DirectSend { ToEmail = "ann@example.test", Subject = "Quote", Body = "<p>Hi</p>" }))!.ToEmail);

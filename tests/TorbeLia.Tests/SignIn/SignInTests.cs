@@ -7,6 +7,7 @@ using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json;
 using TorbeLia.Managers;
+using TorbeLia.Services.Interfaces;
 using ZenvotraApi.Shared.Auth;
 
 namespace TorbeLia.Tests.SignIn;
@@ -69,6 +70,22 @@ public class SignInTests
         Assert.Equal((first.AccountGuid, first.Email), (refreshed.AccountGuid, refreshed.Email));
         Assert.StartsWith("standin.", refreshed.JwtToken);
         Assert.NotEqual(first.JwtToken, refreshed.JwtToken);
+        Assert.Equal(2, refreshed.AccountTypeId);
+        Assert.Contains(refreshed.Claims, c => c.Type == Role && c.Value == "Agent");
+        refreshed.Email = "nobody@torbelia.test"; // the stand-in refreshes no such account
+        await app.UserAuth.RefreshJwt(app.Get<HttpClient>(), null!);
+        Assert.Same(refreshed, app.UserAuth.CurrentUser);
+    }
+
+    [Fact]
+    public async Task Local_storage_reads_back_an_object_it_stored()
+    {
+        using var app = new TestApp();
+        var storage = app.Get<ILocalStorageService>();
+        await storage.SetJsonItem("user", new ApplicationUser { Email = "ann@example.test", Claims = [new() { Type = Role, Value = "Agent" }] });
+        app.JSInterop.Setup<string>("localStorage.getItem", "user").SetResult((string)app.JSInterop.Invocations["localStorage.setItem"].Single().Arguments[1]!);
+        var user = await storage.GetJsonItem<ApplicationUser>("user");
+        Assert.Equal(("ann@example.test", "Agent"), (user.Email, Assert.Single(user.Claims).Value));
     }
 
     [Fact]

@@ -2,7 +2,7 @@ using Microsoft.AspNetCore.Components;
 
 namespace TorbeLia.Components
 {
-    public class MoneyComponentBase:DataTypeComponent
+    public class MoneyComponentBase:DataTypeComponent, IDisposable
     {
         public string Answer { get; set; }
         public string QuestionHtml { get; set; }
@@ -19,6 +19,11 @@ namespace TorbeLia.Components
         public async Task ShowVideoModal()
         {
             await VideoModal.ShowModal();
+        }
+
+        public void Dispose()
+        {
+            SurveyState.OnChange -= SurveyState_OnChange;
         }
 
         private void SurveyState_OnChange()
@@ -66,7 +71,8 @@ namespace TorbeLia.Components
         public async Task OnNumericChanged(string newValue)
         {
             var newAnwer = newValue.Replace("$","").Replace("₱","");
-            Answer = decimal.Parse(newAnwer).ToString("c0");
+            // a cleared or non-numeric amount is saved empty
+            Answer = decimal.TryParse(newAnwer, out var amount) ? amount.ToString("c0") : "";
             await SaveNewAnswer(Answer.ToString());
         }
     }

@@ -16,7 +16,7 @@ using Acord = ZenvotraApi.Shared.Acord;
 
 namespace TorbeLia.Components
 {
-    public class FlexComponentBase : DataTypeComponent
+    public class FlexComponentBase : DataTypeComponent, IDisposable
     {
         [Inject]
         protected FlexResponseSaveStateManager FlexResponseSaveStateManager { get; set; }
@@ -164,6 +164,9 @@ namespace TorbeLia.Components
                     Assessed assessed = await AssessedManager.GetAssessedByGuid(AssessedGuid);
                     if (assessed != null)
                     {
+                        // the assessed's answers take the place of stored insured answers, and only they are queued
+                        string[] insuredDataNames = ["InsuredName", "InsuredCity", "InsuredState", "InsuredZip", "InsuredAddress1", "InsuredAddress2"];
+                        SurveyState.FullAnswerList[this.FlexResponseGuid].RemoveAll(a => a.RowNumber == 0 && insuredDataNames.Contains(a.QuestionDataName));
                         SurveyState.FullAnswerList[this.FlexResponseGuid].Add(new FlexAnswer()
                         {
                             QuestionDataName = "InsuredName",
@@ -218,7 +221,7 @@ namespace TorbeLia.Components
                             FlexResponseGuid = FlexResponseGuid,
                         });
 
-                        SurveyState.QueueToSave.AddRange(SurveyState.FullAnswerList[this.FlexResponseGuid]);
+                        SurveyState.QueueToSave.AddRange(SurveyState.FullAnswerList[this.FlexResponseGuid].Where(a => a.RowNumber == 0 && insuredDataNames.Contains(a.QuestionDataName)));
                     }
                 }
 
@@ -337,7 +340,11 @@ namespace TorbeLia.Components
             await base.OnInitializedAsync();
 
             RequiredMethod();
-            await base.OnInitializedAsync();
+        }
+
+        public void Dispose()
+        {
+            SurveyState.OnChange -= SurveyState_OnChange;
         }
 
         private void GetDefaults()
@@ -429,9 +436,9 @@ namespace TorbeLia.Components
 
                 case FlexButtonEnum.OpenLinkedInsuredModal:
                     var savestate = await FlexResponseSaveStateManager.GetFlexResponseSaveState(FlexResponseGuid);
-                    insuredname = savestate.Answers.FlexAnswers.Single(c => c.QuestionDataName == "InsuredName").Answer;
-                    insuredaddress = savestate.Answers.FlexAnswers.Single(c => c.QuestionDataName == "InsuredAddress1").Answer;
-                    insuredzip = savestate.Answers.FlexAnswers.Single(c => c.QuestionDataName == "InsuredZip").Answer;
+                    insuredname = savestate.Answers.FlexAnswers.FirstOrDefault(c => c.QuestionDataName == "InsuredName")?.Answer;
+                    insuredaddress = savestate.Answers.FlexAnswers.FirstOrDefault(c => c.QuestionDataName == "InsuredAddress1")?.Answer;
+                    insuredzip = savestate.Answers.FlexAnswers.FirstOrDefault(c => c.QuestionDataName == "InsuredZip")?.Answer;
                     if (String.IsNullOrEmpty(insuredname) || String.IsNullOrWhiteSpace(insuredaddress) || String.IsNullOrWhiteSpace(insuredzip))
                     {
                         ShowRequiredMessage = true;
@@ -464,9 +471,9 @@ namespace TorbeLia.Components
                     }
                     else
                     {
-                        insuredname = savestate.Answers.FlexAnswers.Single(c => c.QuestionDataName == "InsuredName").Answer;
-                        insuredaddress = savestate.Answers.FlexAnswers.Single(c => c.QuestionDataName == "InsuredAddress1").Answer;
-                        insuredzip = savestate.Answers.FlexAnswers.Single(c => c.QuestionDataName == "InsuredZip").Answer;
+                        insuredname = savestate.Answers.FlexAnswers.FirstOrDefault(c => c.QuestionDataName == "InsuredName")?.Answer;
+                        insuredaddress = savestate.Answers.FlexAnswers.FirstOrDefault(c => c.QuestionDataName == "InsuredAddress1")?.Answer;
+                        insuredzip = savestate.Answers.FlexAnswers.FirstOrDefault(c => c.QuestionDataName == "InsuredZip")?.Answer;
                         var matchinginsureds = await InsuredManager.GetMatchingInsureds(insuredname, insuredaddress, insuredzip);
                         MatchingInsureds = matchinginsureds.ToList();
                         bool wait = true;

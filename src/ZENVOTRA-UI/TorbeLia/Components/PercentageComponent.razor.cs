@@ -32,7 +32,7 @@ namespace TorbeLia.Components
                     {
                         builder.OpenElement(7, "i");
                         builder.AddAttribute(8, "class", "tooltip-icon fa fa-question-circle");
-                        builder.AddAttribute(9, "data-bs-toogle", "tooltip");
+                        builder.AddAttribute(9, "data-bs-toggle", "tooltip");
                         builder.AddAttribute(10, "data-bs-placement", "top");
                         builder.AddAttribute(11, "title", Question.ToolTip);
                         builder.CloseElement();
@@ -58,7 +58,7 @@ namespace TorbeLia.Components
                     {
                         builder.OpenElement(19, "i");
                         builder.AddAttribute(20, "class", "tooltip-icon fa fa-question-circle");
-                        builder.AddAttribute(21, "data-bs-toogle", "tooltip");
+                        builder.AddAttribute(21, "data-bs-toggle", "tooltip");
                         builder.AddAttribute(22, "data-bs-placement", "top");
                         builder.AddAttribute(23, "title", Question.ToolTip);
                         builder.CloseElement();

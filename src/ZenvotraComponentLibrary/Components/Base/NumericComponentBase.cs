@@ -10,7 +10,7 @@ using System.Threading.Tasks;
 
 namespace TorbeLia.Components
 {
-    public class NumericComponentBase : DataTypeComponent
+    public class NumericComponentBase : DataTypeComponent, IDisposable
     {
         public VideoModal VideoModal;
 
@@ -30,6 +30,11 @@ namespace TorbeLia.Components
         public async Task ShowVideoModal()
         {
             await VideoModal.ShowModal();
+        }
+
+        public void Dispose()
+        {
+            SurveyState.OnChange -= SurveyState_OnChange;
         }
 
         private void SurveyState_OnChange()

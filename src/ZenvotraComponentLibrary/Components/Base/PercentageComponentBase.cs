@@ -11,7 +11,7 @@ using BlazorStrap.NumberInput;
 
 namespace TorbeLia.Components
 {
-    public class PercentageComponentBase : DataTypeComponent
+    public class PercentageComponentBase : DataTypeComponent, IDisposable
     {
         public decimal AnswerDecimalValue { get; set; }
         public string QuestionHtml { get; set; }
@@ -30,6 +30,11 @@ namespace TorbeLia.Components
         public async Task ShowVideoModal()
         {
             await VideoModal.ShowModal();
+        }
+
+        public void Dispose()
+        {
+            SurveyState.OnChange -= SurveyState_OnChange;
         }
 
         private void SurveyState_OnChange()

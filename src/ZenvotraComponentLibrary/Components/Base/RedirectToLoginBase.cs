@@ -19,16 +19,16 @@ namespace TorbeLia.Components
         private string GetLoginUrl()
         {
             var uri = new Uri(NavManager.Uri);
-            var pathAndQuery = uri.PathAndQuery.ToLower();
+            var pathAndQuery = uri.PathAndQuery;
 
             // If the ReturnUrl is already present, don't set it again.
-            if (pathAndQuery.Contains("returnurl"))
+            if (pathAndQuery.Contains("returnurl", StringComparison.OrdinalIgnoreCase))
             {
-                return pathAndQuery;
+                return $"login{uri.Query}";
             }
 
             var returnUrl = WebUtility.UrlEncode(pathAndQuery);
-            if (returnUrl.Contains("login") || returnUrl.Contains("logout"))
+            if (returnUrl.Contains("login", StringComparison.OrdinalIgnoreCase) || returnUrl.Contains("logout", StringComparison.OrdinalIgnoreCase))
             {
                 return $"login";
             }

@@ -13,7 +13,7 @@ namespace TorbeLia.Components
     /// <summary>
     /// Generic Component that will accept input answers of type string
     /// </summary>
-    public class StringComponentBase : DataTypeComponent
+    public class StringComponentBase : DataTypeComponent, IDisposable
     {
         public Dictionary<string, object> InputAttributes { get; set; } = new();
         public VideoModal VideoModal;
@@ -52,6 +52,11 @@ namespace TorbeLia.Components
         public async Task ShowVideoModal()
         {
             await VideoModal.ShowModal();
+        }
+
+        public void Dispose()
+        {
+            SurveyState.OnChange -= SurveyState_OnChange;
         }
 
         private void SurveyState_OnChange()

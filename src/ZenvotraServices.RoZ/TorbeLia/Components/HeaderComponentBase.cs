@@ -6,7 +6,7 @@ using TorbeLia.Services;
 
 namespace TorbeLia.Components
 {
-    public partial class HeaderComponentBase : DataTypeComponent
+    public partial class HeaderComponentBase : DataTypeComponent, IDisposable
     {
         [Parameter] public Guid FlexVersionGuid { get; set; }
         [Parameter] public int FlexDefinitionId { get; set; }
@@ -30,6 +30,11 @@ namespace TorbeLia.Components
         }
 
         #region Init
+
+        public void Dispose()
+        {
+            SurveyState.OnChange -= SurveyState_OnChange;
+        }
 
         private void SurveyState_OnChange()
         {

@@ -62,7 +62,7 @@ namespace TorbeLia.Components
             {
                 builder.OpenElement(20, "i");
                 builder.AddAttribute(21, "class", "tooltip-icon fa fa-question-circle");
-                builder.AddAttribute(22, "data-bs-toogle", "tooltip");
+                builder.AddAttribute(22, "data-bs-toggle", "tooltip");
                 builder.AddAttribute(23, "data-bs-placement", "top");
                 builder.AddAttribute(24, "title", Question.ToolTip);
                 builder.CloseElement();

@@ -61,7 +61,7 @@ namespace TorbeLia.Services
             var qsb = new QueryStringBuilder("/Authentication/ChangePassword");
             var zenvotraComponentApiBase = new ZenvotraComponentApiBase(httpClient);
             ResultModel result = await zenvotraComponentApiBase.PostAsync<ResultModel, ApplicationUserChangePasswordRequest>(qsb.ToString(), passwordChange, authBearerToken, null);
-            return (result.Success, result.Message);
+            return (result?.Success ?? false, result?.Message);
         }
 
         public async Task Login(HttpClient httpClient, string email, string password, bool rememberMe, int accountTypeId, WebsiteEnum SourceWebsite, IErrorComponent errorComponent)
@@ -148,14 +148,21 @@ namespace TorbeLia.Services
             {
                 UserName = CurrentUser.Email,
                 JwtToken = CurrentUser.JwtToken,
-                AccountTypeId=10,
+                AccountTypeId = CurrentUser.AccountTypeId,
             };
 
             var qsb = new QueryStringBuilder("/Authorization/RefreshJwt");
 
             var zenvotraComponentApiBase = new ZenvotraComponentApiBase(httpClient);
 
-            CurrentUser = await zenvotraComponentApiBase.PostAsync<ApplicationUser, ApplicationUserRefreshJwtRequest>(qsb.ToString(), request, null, null);
+            var refreshedUser = await zenvotraComponentApiBase.PostAsync<ApplicationUser, ApplicationUserRefreshJwtRequest>(qsb.ToString(), request, null, null);
+            // a failed refresh keeps the signed-in user as it is
+            if (refreshedUser?.JwtToken == null)
+                return;
+
+            // the role claims added at login stay with the refreshed user
+            refreshedUser.Claims.AddRange(CurrentUser.Claims.Where(c => !refreshedUser.Claims.Any(r => r.Type == c.Type && r.Value == c.Value)));
+            CurrentUser = refreshedUser;
 
             await SetLocalStorageAndAuthStateUser();
         }
@@ -179,14 +186,14 @@ namespace TorbeLia.Services
         private string GetLoginUrl()
         {
             var curUrl = new System.Uri(_navigationManager.Uri); // check for existing returnUrl
-            var curPathAndQuery = curUrl.PathAndQuery.ToLower();
-            if (curPathAndQuery.Contains("returnurl"))
+            var curPathAndQuery = curUrl.PathAndQuery;
+            if (curPathAndQuery.Contains("returnurl", StringComparison.OrdinalIgnoreCase))
             {
                 // already a returnUrl in url, returned url retained
-                return curPathAndQuery;
+                return "login" + curUrl.Query;
             }
             var curPathEncoded = System.Net.WebUtility.UrlEncode(curPathAndQuery);
-            if (!curPathEncoded.Contains("login") && !curPathEncoded.Contains("logout"))
+            if (!curPathEncoded.Contains("login", StringComparison.OrdinalIgnoreCase) && !curPathEncoded.Contains("logout", StringComparison.OrdinalIgnoreCase))
             {
                 return "login?returnUrl=" + curPathEncoded;
             }

@@ -142,11 +142,10 @@ namespace TorbeLia.Services
                 _CurrentlySaving = true;
                 CurrentlySaving = QueueToSave;
                 QueueToSave = new List<FlexAnswer>();
-                bool saved = await flexDefinitionManager.AddAnswer(CurrentlySaving);
-                _CurrentlySaving = false;
+                bool saved = await SaveCurrentBatch(flexDefinitionManager);
                 if (saved && QueueToSave.Count > 0)
                 {
-                    await EmptyQueue(flexDefinitionManager);
+                    saved = await EmptyQueue(flexDefinitionManager);
                 }
 
                 return saved;
@@ -156,13 +155,35 @@ namespace TorbeLia.Services
 
         private void NotifyDataChanged() => OnChange?.Invoke();
 
-        private async Task EmptyQueue(FlexDefinitionManager flexDefinitionManager)
+        private async Task<bool> EmptyQueue(FlexDefinitionManager flexDefinitionManager)
         {
-            _CurrentlySaving = true;
-            CurrentlySaving = QueueToSave;
-            QueueToSave = new List<FlexAnswer>();
-            await flexDefinitionManager.AddAnswer(CurrentlySaving);
-            _CurrentlySaving = false;
+            bool saved = true;
+            // answers given while a batch is saving are saved in the next batch, until none is left
+            while (saved && QueueToSave.Count > 0)
+            {
+                _CurrentlySaving = true;
+                CurrentlySaving = QueueToSave;
+                QueueToSave = new List<FlexAnswer>();
+                saved = await SaveCurrentBatch(flexDefinitionManager);
+            }
+            return saved;
+        }
+
+        private async Task<bool> SaveCurrentBatch(FlexDefinitionManager flexDefinitionManager)
+        {
+            bool saved = false;
+            try
+            {
+                saved = await flexDefinitionManager.AddAnswer(CurrentlySaving);
+            }
+            finally
+            {
+                _CurrentlySaving = false;
+                // a batch that was not saved goes back to the front of the queue for the next save
+                if (!saved)
+                    QueueToSave.InsertRange(0, CurrentlySaving);
+            }
+            return saved;
         }
     }
 }

@@ -46,7 +46,7 @@ namespace TorbeLia.Services
 
         public async Task SetJsonItem<T>(string key, T value)
         {
-            await _jsRuntime.InvokeVoidAsync("localStorage.setItem", key, JsonSerializer.Serialize(value));
+            await _jsRuntime.InvokeVoidAsync("localStorage.setItem", key, JsonSerializer.Serialize(value, _jsonSerializerOptions));
         } 
         
         public async Task ClearLastGame(List<string> keys)

@@ -36,6 +36,7 @@ namespace TorbeLia.Services
         {
             if (_countDownTimer is not null)
             {
+                _countDownTimer.Interval = duration;
                 return;
             }
 

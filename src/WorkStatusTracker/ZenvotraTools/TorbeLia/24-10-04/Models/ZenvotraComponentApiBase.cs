@@ -50,7 +50,7 @@ namespace TorbeLia.Models
         private async Task<T?> RetrieveResponseAsync<T>(HttpMethod httpMethod, string endPointUri,
             JsonContent? content = null, string? authBeareToken = null, string? apiKeyvalue = null)
         {
-            HttpRequestMessage? request = new(httpMethod, BaseAddress + endPointUri);
+            using HttpRequestMessage? request = new(httpMethod, BaseAddress + endPointUri);
             AddContentIfPresent(request, content);
             AddAuthBearerTokenIfPresent(request, authBeareToken);
             AddApiKeyIfPresent(request, apiKeyvalue);
@@ -70,12 +70,11 @@ namespace TorbeLia.Models
             
             var (data, jsonResponse) = DeserializeJsonFromStream<T>(await response.Content.ReadAsStreamAsync());
 
-            if (StatusCode != HttpStatusCode.Unauthorized && data is null)
+            if (StatusCode != HttpStatusCode.Unauthorized && (data is null || !response.IsSuccessStatusCode))
             {
                 throw new JsonException(jsonResponse);
             }
 
-            request.Dispose();
             return data;
         }
 
