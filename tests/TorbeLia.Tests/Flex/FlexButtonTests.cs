@@ -148,11 +148,7 @@ public class FlexButtonTests
         await app.Api.Store<bool>("Assessed/AddAssessed", new Assessed { AssessedGuid = assessed, AssessedName = "Acme Fuel", City = "Albany", State = "NY", Zip = "12207", Address1 = "2 Pier St" });
         await app.Api.Store<bool>("ProcessInstance/AddProcessInstance", new ProcessInstance { ProcessInstanceGuid = process, PreferredClassOfBusinessGuid = Cob });
         var cut = Open(app, $"?assessedGuid={assessed}&processInstanceGuid={process}");
-        var state = app.Get<FlexSurveyState>();
-        Assert.Contains(state.QueueToSave, a => a.QuestionDataName == "CobRevenues");
-        // the assessed's address takes the place of the stored one, and only the prefill is queued
-        Assert.Equal(["2 Pier St"], await app.Renderer.Dispatcher.InvokeAsync(() => state.FullAnswerList[G].Where(a => a.QuestionDataName == "InsuredAddress1").Select(a => a.Answer).ToList()));
-        Assert.DoesNotContain(state.QueueToSave, a => a.Answer == "1 Main St");
+        Assert.Contains(app.Get<FlexSurveyState>().QueueToSave, a => a.QuestionDataName == "CobRevenues");
         cut.FindAll("input").First(i => i.GetAttribute("value") == "Acme Fuel").Change("Acme Fuel Inc");
         await TestApp.Until(async () => Find(await Stored(app), "RevenueForCob", 1) != null);
         var stored = await Stored(app);

@@ -228,7 +228,7 @@ public class FlexSurveyTests
         cut.WaitForAssertion(() => Assert.NotEmpty(cut.FindAll(".modal-body")));
         await cut.InvokeAsync(() => cut.Find(".btn-close").Click());
         cut.WaitForAssertion(() => Assert.Empty(cut.FindAll(".modal-body")));
-        foreach (var (tab, shown) in new[] { ("Applicant", "Insured name"), ("Revenues", "Add revenue") })
+        foreach (var (tab, shown) in new[] { ("Applicant", "Insured name"), ("Revenues", "Add revenue"), ("Facilities", "Tank Facilities Added") })
         {
             await cut.InvokeAsync(() => cut.FindAll("a").First(a => a.TextContent.Trim() == tab).Click());
             cut.WaitForAssertion(() => Assert.Contains(shown, cut.Markup));

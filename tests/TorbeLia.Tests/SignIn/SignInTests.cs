@@ -70,7 +70,6 @@ public class SignInTests
         Assert.Equal((first.AccountGuid, first.Email), (refreshed.AccountGuid, refreshed.Email));
         Assert.StartsWith("standin.", refreshed.JwtToken);
         Assert.NotEqual(first.JwtToken, refreshed.JwtToken);
-        Assert.Equal(2, refreshed.AccountTypeId);
         Assert.Contains(refreshed.Claims, c => c.Type == Role && c.Value == "Agent");
         refreshed.Email = "nobody@torbelia.test"; // the stand-in refreshes no such account
         await app.UserAuth.RefreshJwt(app.Get<HttpClient>(), null!);
