@@ -422,14 +422,16 @@ namespace TorbeLia.Components
                             case FlexDataTypeEnum.Money:
                             case FlexDataTypeEnum.Percentage:
                             case FlexDataTypeEnum.Number:
-                                if (answer.RowNumber != 0 && double.TryParse(answer.Answer?.Replace("$", "").Replace("₱", "").Replace("%", ""), out var rowValue))
+                                if (!double.TryParse(answer.Answer?.Replace("$", "").Replace("₱", "").Replace("%", ""), out var value))
+                                    break;
+                                if (answer.RowNumber != 0)
                                     SurveyState.VariableHolder.SetVariable(
                                         answer.QuestionDataName,
                                         answer.RowNumber,
                                         parentRowNumber,
-                                        rowValue
+                                        value
                                     );
-                                else if (answer.RowNumber == 0 && double.TryParse(answer.Answer?.Replace("$", "").Replace("₱", "").Replace("%", ""), out var value))
+                                else
                                     SurveyState.VariableHolder.SetVariable(answer.QuestionDataName, value);
                                 break;
 

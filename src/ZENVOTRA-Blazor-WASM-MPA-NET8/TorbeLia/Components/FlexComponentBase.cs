@@ -166,7 +166,8 @@ namespace TorbeLia.Components
                     {
                         // the assessed's answers take the place of stored insured answers, and only they are queued
                         string[] insuredDataNames = ["InsuredName", "InsuredCity", "InsuredState", "InsuredZip", "InsuredAddress1", "InsuredAddress2"];
-                        SurveyState.FullAnswerList[this.FlexResponseGuid].RemoveAll(a => a.RowNumber == 0 && insuredDataNames.Contains(a.QuestionDataName));
+                        Predicate<FlexAnswer> isInsuredAnswer = a => a.RowNumber == 0 && insuredDataNames.Contains(a.QuestionDataName);
+                        SurveyState.FullAnswerList[this.FlexResponseGuid].RemoveAll(isInsuredAnswer);
                         SurveyState.FullAnswerList[this.FlexResponseGuid].Add(new FlexAnswer()
                         {
                             QuestionDataName = "InsuredName",
@@ -221,7 +222,7 @@ namespace TorbeLia.Components
                             FlexResponseGuid = FlexResponseGuid,
                         });
 
-                        SurveyState.QueueToSave.AddRange(SurveyState.FullAnswerList[this.FlexResponseGuid].Where(a => a.RowNumber == 0 && insuredDataNames.Contains(a.QuestionDataName)));
+                        SurveyState.QueueToSave.AddRange(SurveyState.FullAnswerList[this.FlexResponseGuid].FindAll(isInsuredAnswer));
                     }
                 }
 
