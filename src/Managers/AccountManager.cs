@@ -16,7 +16,7 @@ public class AccountManager : ManagerBase
     public async Task<Account> GetAccount(Guid accountGuid)
     {
         QueryStringBuilder queryStringBuilder = new QueryStringBuilder("/Account/GetAccount");
-        queryStringBuilder.Add<Guid>(nameof(accountGuid), accountGuid);
+        queryStringBuilder.Add(nameof(accountGuid), accountGuid);
         
         ZenvotraComponentApiBase apiBase = new ZenvotraComponentApiBase(HttpClient);
         return await apiBase.GetAsync<Account>($"{queryStringBuilder}", UserAuth?.CurrentUser?.JwtToken);

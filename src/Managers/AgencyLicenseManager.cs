@@ -29,11 +29,11 @@ namespace TorbeLia.Managers
         #endregion ********************************** END -- Class "FULL Constructors" region
 
 
-        public async Task<AgencyLicense> GetAgencyLicenseAsync(Guid AgencyLicenseGuid)
+        public async Task<AgencyLicense> GetAgencyLicenseAsync(Guid agencyLicenseGuid)
         {
             QueryStringBuilder url = new QueryStringBuilder("/AgencyLicense/GetAgencyLicenseAsync");
 
-            url.Add("AgencyLicenseGuid", AgencyLicenseGuid);
+            url.Add("AgencyLicenseGuid", agencyLicenseGuid);
 
             return await new ZenvotraComponentApiBase(httpClient: this.HttpClient).GetAsync<AgencyLicense>(url: url.ToString(), authToken: this.UserAuth?.CurrentUser?.JwtToken);
         }

@@ -62,7 +62,7 @@ namespace TorbeLia.Managers
                     AccountTypeId = accountTypeId
                 };
 
-            return await new ZenvotraComponentApiBase(httpClient: this.HttpClient).PostAsync<ApplicationUser, LoginModel>(url: url.ToString(), editModel: loginModel); ;
+            return await new ZenvotraComponentApiBase(httpClient: this.HttpClient).PostAsync<ApplicationUser, LoginModel>(url: url.ToString(), editModel: loginModel);
         }
 
 
@@ -76,13 +76,13 @@ namespace TorbeLia.Managers
         {
             QueryStringBuilder url = new QueryStringBuilder("/Authentication/TokenLogin");
             
-            TokenLoginModel tokenLocation = new TokenLoginModel()
+            TokenLoginModel tokenLoginModel = new TokenLoginModel()
                 {
                     TokenGuid = tokenGuid,
                     InviteLinkGuid = inviteLinkGuid
                 };
             
-            return await new ZenvotraComponentApiBase(httpClient: this.HttpClient).PostAsync<ApplicationUser, TokenLoginModel>(url: url.ToString(), editModel: tokenLocation);
+            return await new ZenvotraComponentApiBase(httpClient: this.HttpClient).PostAsync<ApplicationUser, TokenLoginModel>(url: url.ToString(), editModel: tokenLoginModel);
         }
 
         /// <summary>

@@ -31,7 +31,7 @@ namespace TorbeLia.Managers
             //queryString
             var queryString = new QueryStringBuilder("/FlexResponseSaveState/GetFlexResponseSaveStateByPolicyProspectGuid");
             queryString.Add(nameof(policyProspectGuid), policyProspectGuid);
-            queryString.Add((nameof(flexDefinitionGuid)), flexDefinitionGuid);
+            queryString.Add(nameof(flexDefinitionGuid), flexDefinitionGuid);
             //API call
             var api = new ZenvotraComponentApiBase(this.HttpClient);
             return await api.GetAsync<FlexResponseSaveState?>(queryString.ToString(), this.UserAuth?.CurrentUser?.JwtToken);

@@ -19,9 +19,9 @@ public class ReportCardManager : ManagerBase
         Guid processInstanceGuid)
     {
         var queryString = new QueryStringBuilder("/ReportCard/BuildReportCard");
-        QueryStringBuilderExtension.Add(queryString, "processInstanceGuid", processInstanceGuid);
+        queryString.Add("processInstanceGuid", processInstanceGuid);
         var api = new ZenvotraComponentApiBase(HttpClient);
-        var responses = await api.GetAsync<ReportCardViewModelCollection>(((object) queryString).ToString(), this.UserAuth?.CurrentUser?.JwtToken);
+        var responses = await api.GetAsync<ReportCardViewModelCollection>(queryString.ToString(), this.UserAuth?.CurrentUser?.JwtToken);
         return responses;
     }
 
@@ -29,12 +29,12 @@ public class ReportCardManager : ManagerBase
         Guid processInstanceGuid, bool passed, int profiledId)
     {
         var queryString = new QueryStringBuilder("/ReportCard/BuildReportCardDetails");
-        QueryStringBuilderExtension.Add(queryString, "processInstanceGuid", processInstanceGuid);
-        QueryStringBuilderExtension.Add(queryString, "passed", passed);
-        QueryStringBuilderExtension.Add(queryString, "profiledId", profiledId);
+        queryString.Add("processInstanceGuid", processInstanceGuid);
+        queryString.Add("passed", passed);
+        queryString.Add("profiledId", profiledId);
         var api = new ZenvotraComponentApiBase(HttpClient);
         var responses = await api.GetAsync<ReportCardDetailsViewModel>(
-            ((object)queryString).ToString(), this.UserAuth?.CurrentUser?.JwtToken);
+            queryString.ToString(), this.UserAuth?.CurrentUser?.JwtToken);
         return responses;
     }
 }

@@ -20,7 +20,7 @@ public class RequirementGroupManager : ManagerBase
         var queryString = new QueryStringBuilder("/RequirementGroup/GetAllRequirementGroups");
         
         var api = new ZenvotraComponentApiBase(HttpClient);
-        var responses = await api.GetAsync<IEnumerable<RequirementGroup>>(((object) queryString).ToString(), this.UserAuth?.CurrentUser?.JwtToken);
+        var responses = await api.GetAsync<IEnumerable<RequirementGroup>>(queryString.ToString(), this.UserAuth?.CurrentUser?.JwtToken);
         return responses;
     }
 }

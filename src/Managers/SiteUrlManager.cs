@@ -17,7 +17,7 @@ public class SiteUrlManager : ManagerBase
     public async Task<SiteUrl> GetSiteUrlBySiteProjectId(int siteProjectId)
     {
         var queryString = new QueryStringBuilder("/SiteUrl/GetSiteUrlBySiteProjectId");
-        QueryStringBuilderExtension.Add(queryString, "siteProjectId", siteProjectId);
+        queryString.Add("siteProjectId", siteProjectId);
 
         var api = new ZenvotraComponentApiBase(HttpClient);
         var siteUrl =

@@ -20,7 +20,7 @@ public class StateManager : ManagerBase
     
         var api = new ZenvotraComponentApiBase(HttpClient);
         var result =
-            await api.GetAsync<List<State>>(((object) queryString).ToString(), UserAuth?.CurrentUser?.JwtToken);
+            await api.GetAsync<List<State>>(queryString.ToString(), UserAuth?.CurrentUser?.JwtToken);
   
         return result;
     }

@@ -18,7 +18,7 @@ public class SubmissionManager : ManagerBase
     {
         var queryString = new QueryStringBuilder("/CarrierSubmission/CreateOfflineSubmission");
 
-        QueryStringBuilderExtension.Add(queryString, "flexResponseGuid", flexResponseGuid);
+        queryString.Add("flexResponseGuid", flexResponseGuid);
     
         var api = new ZenvotraComponentApiBase(HttpClient);
         var result =

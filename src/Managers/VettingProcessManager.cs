@@ -19,12 +19,12 @@ public class VettingProcessManager : ManagerBase
     public async Task<VettingProcess> GetVettingProcessById(int processId)
     {
         var queryString = new QueryStringBuilder("/VettingProcess/GetVettingProcessById");
-        QueryStringBuilderExtension.Add(queryString, "processId", processId);
+        queryString.Add("processId", processId);
 
         //Call api
         var api = new ZenvotraComponentApiBase(HttpClient);
         var responses = await api.GetAsync<VettingProcess>(
-            ((object) queryString).ToString(), this.UserAuth?.CurrentUser?.JwtToken);
+            queryString.ToString(), this.UserAuth?.CurrentUser?.JwtToken);
 
         return responses;
     }
@@ -35,7 +35,7 @@ public class VettingProcessManager : ManagerBase
         //Call api
         var api = new ZenvotraComponentApiBase(HttpClient);
         var responses = await api.GetAsync<VerificationProfileCollection>(
-            ((object) queryString).ToString(), this.UserAuth?.CurrentUser?.JwtToken);
+            queryString.ToString(), this.UserAuth?.CurrentUser?.JwtToken);
 
         return responses;
     }
@@ -49,7 +49,7 @@ public class VettingProcessManager : ManagerBase
         //Call api
         var api = new ZenvotraComponentApiBase(HttpClient);
         var responses = await api.PostAsync<VettingProcessQuickCreateResult, VettingProcess>(
-            ((object) queryString).ToString(), vettingProcess, this.UserAuth?.CurrentUser?.JwtToken);
+            queryString.ToString(), vettingProcess, this.UserAuth?.CurrentUser?.JwtToken);
 
         return responses;
     }
@@ -61,7 +61,7 @@ public class VettingProcessManager : ManagerBase
         //Call api
         var api = new ZenvotraComponentApiBase(HttpClient);
         var responses = await api.PutAsync<bool, VettingProcess>(
-            ((object) queryString).ToString(), vettingProcess, this.UserAuth?.CurrentUser?.JwtToken);
+            queryString.ToString(), vettingProcess, this.UserAuth?.CurrentUser?.JwtToken);
 
         return responses;
     }

@@ -19,7 +19,7 @@ public class WebEventManager : ManagerBase
         var queryString = new QueryStringBuilder("/WebEvent/GetWebEventsAsync");
         var api = new ZenvotraComponentApiBase(HttpClient);
 
-        var responses = await api.GetAsync<WebEventViewModelCollection>(((object) queryString).ToString(), this.UserAuth?.CurrentUser?.JwtToken);
+        var responses = await api.GetAsync<WebEventViewModelCollection>(queryString.ToString(), this.UserAuth?.CurrentUser?.JwtToken);
 
         return responses;
     }
@@ -29,7 +29,7 @@ public class WebEventManager : ManagerBase
         var queryString = new QueryStringBuilder("/WebEvent/SaveRequest");
         var api = new ZenvotraComponentApiBase(HttpClient);
     
-        var result = await api.PostAsync<bool, WebEventOnDemandViewModel>(((object) queryString).ToString(), newEventRequestModel, this.UserAuth?.CurrentUser?.JwtToken);
+        var result = await api.PostAsync<bool, WebEventOnDemandViewModel>(queryString.ToString(), newEventRequestModel, this.UserAuth?.CurrentUser?.JwtToken);
 
         return result;
     }

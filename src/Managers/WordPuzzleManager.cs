@@ -18,11 +18,11 @@ public class WordPuzzleManager : ManagerBase
     public async Task<WordPuzzle> GetWordPuzzleAsync(DateTime today)
     {
         var queryString = new QueryStringBuilder("/WordPuzzle/GetWordPuzzleAsync");
-        QueryStringBuilderExtension.Add(queryString, "today", today);
+        queryString.Add("today", today);
         
         //Call api
         var api = new ZenvotraComponentApiBase(HttpClient);
-        var responses = await api.GetAsync<WordPuzzle>(((object) queryString).ToString(), this.UserAuth?.CurrentUser?.JwtToken);
+        var responses = await api.GetAsync<WordPuzzle>(queryString.ToString(), this.UserAuth?.CurrentUser?.JwtToken);
 
         return responses;
     }
