@@ -20,7 +20,7 @@ namespace TorbeLia.Components
 
 			if (Question.DataName == "FacilityDetails")
 			{
-				builder.OpenComponent<FacilityDetailsDataGridComponennt>(0);
+				builder.OpenComponent<FacilityDetailsDataGridComponent>(0);
 				builder.AddComponentParameter(1, "RowNumber", RowNumber);
 				builder.AddComponentParameter(2, "QuestionList", QuestionList);
 				builder.AddComponentParameter(3, "FlexResponseGuid", FlexResponseGuid);

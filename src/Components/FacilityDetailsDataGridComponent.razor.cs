@@ -5,7 +5,7 @@ using System;
 
 namespace TorbeLia.Components
 {
-    public class FacilityDetailsDataGridComponennt : FacilityDetailsDataGridComponenntBase
+    public class FacilityDetailsDataGridComponent : FacilityDetailsDataGridComponentBase
     {
 
         protected override void BuildRenderTree(RenderTreeBuilder __builder)

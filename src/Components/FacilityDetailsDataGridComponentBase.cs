@@ -9,7 +9,7 @@ using System;
 
 namespace TorbeLia.Components;
 
-public class FacilityDetailsDataGridComponenntBase : DataTypeComponent, IDisposable
+public class FacilityDetailsDataGridComponentBase : DataTypeComponent, IDisposable
 {
     public List<FlexQuestion> ChildQuestionList { get; set; } = new List<FlexQuestion>();
     public int HighestRowNumber { get; set; }
