@@ -24,14 +24,14 @@ namespace TorbeLia.Components
                 builder2.CloseComponent();
                 builder2.AddMarkupContent(10, "\r\n    ");
                 builder2.OpenComponent<Radzen.Blazor.RadzenLegend>(11);
-                builder2.AddComponentParameter(12, "Visible", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>((false)));
+                builder2.AddComponentParameter(12, "Visible", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(false));
                 builder2.CloseComponent();
                 builder2.AddMarkupContent(13, "\r\n    ");
                 builder2.OpenComponent<Radzen.Blazor.RadzenValueAxis>(14);
-                builder2.AddComponentParameter(15, "FormatString", (object)("{0:C}"));
+                builder2.AddComponentParameter(15, "FormatString", "{0:C}");
                 builder2.AddAttribute(16, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((builder3) => {
                     builder3.OpenComponent<Radzen.Blazor.RadzenGridLines>(17);
-                    builder3.AddComponentParameter(18, "Visible", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>((true)));
+                    builder3.AddComponentParameter(18, "Visible", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(true));
                     builder3.CloseComponent();
                 }));
                 builder2.CloseComponent();

@@ -77,7 +77,7 @@ namespace TorbeLia.Components
                 builder.AddComponentParameter(34, "ValueChanged", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<EventCallback<string>>(EventCallback.Factory.Create<string>(this, MyListValueChangedHandler)));
                 builder.AddAttribute(35, "ChildContent", (RenderFragment)((builder2) => {
                     builder2.AddMarkupContent(36, "<option value>Select..</option>");
-                    if (Question.ComboBoxTypeId == 0)
+                    if (Question.ComboBoxTypeId == (int)FlexLibrary.DropDownType.FactorGroup)
                     {
                         foreach (FlexLibrary.Models.FlexFactor factor in Factors)
                         {
@@ -87,7 +87,7 @@ namespace TorbeLia.Components
                             builder2.CloseElement();
                         }
                     }
-                    else if (Question.ComboBoxTypeId == 1)
+                    else if (Question.ComboBoxTypeId == (int)FlexLibrary.DropDownType.Cob)
                     {
                         foreach (FlexLibrary.Models.FlexCobFactor cob in Cobs)
                         {
@@ -97,7 +97,7 @@ namespace TorbeLia.Components
                             builder2.CloseElement();
                         }
                     }
-                    else if (Question.ComboBoxTypeId == 2)
+                    else if (Question.ComboBoxTypeId == (int)FlexLibrary.DropDownType.FactorGroupState)
                     {
                         foreach (var state in States)
                         {

@@ -53,7 +53,6 @@ namespace TorbeLia.Components
                         __builder.CloseElement();
                         if (System.Linq.Enumerable.Any(QuestionsWithTableGrandChildren, q => q.Key == flexItem.PageNumber))
                         {
-                            var value = QuestionsWithTableGrandChildren[flexItem.PageNumber];
                             foreach (var answer in AnswerRowList[flexItem.PageNumber])
                             {
                                 __builder.OpenElement(21, "a");
@@ -250,9 +249,9 @@ namespace TorbeLia.Components
                                 else if (item.ButtonActionId == FlexButtonEnum.Clear)
                                 {
                                     __builder.OpenComponent<BlazorStrap.V5.BSLabel>(111);
-                                    __builder.AddComponentParameter(112, "class", (object)"btn btn-primary");
-                                    __builder.AddComponentParameter(113, "style", (object)"display:block");
-                                    __builder.AddComponentParameter(114, "for", (object)"fileInput");
+                                    __builder.AddComponentParameter(112, "class", "btn btn-primary");
+                                    __builder.AddComponentParameter(113, "style", "display:block");
+                                    __builder.AddComponentParameter(114, "for", "fileInput");
                                     __builder.AddAttribute(115, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) =>
                                     {
                                         __builder2.AddContent(116, item.ButtonText);
@@ -260,7 +259,7 @@ namespace TorbeLia.Components
                                     __builder.CloseComponent();
                                     __builder.AddMarkupContent(117, "\r\n                                                ");
                                     __builder.OpenComponent<Microsoft.AspNetCore.Components.Forms.InputFile>(118);
-                                    __builder.AddComponentParameter(119, "id", (object)"fileInput");
+                                    __builder.AddComponentParameter(119, "id", "fileInput");
                                     __builder.AddComponentParameter(120, "OnChange", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Microsoft.AspNetCore.Components.EventCallback<Microsoft.AspNetCore.Components.Forms.InputFileChangeEventArgs>>(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Forms.InputFileChangeEventArgs>(this, OnInputFileChanged)));
                                     __builder.AddComponentParameter(121, "style", "display:none;");
                                     __builder.CloseComponent();

@@ -14,39 +14,39 @@ public class ModuleComponent : ModuleComponentBase
         if (!Loading)
         {
             __builder.OpenElement(0, "div");
-            __builder.AddAttribute(1, "class", GetLayoutClass(Module.Modules.First<PathfinderModule>().TreeLayout));
+            __builder.AddAttribute(1, "class", GetLayoutClass(Module.Modules.First().TreeLayout));
 
             if (Module.PathfinderModuleTypeId == 0)
             {
-                __builder.AddContent(2, (Microsoft.AspNetCore.Components.MarkupString)Module.Modules.First<PathfinderModule>().ModuleHtml);
+                __builder.AddContent(2, (Microsoft.AspNetCore.Components.MarkupString)Module.Modules.First().ModuleHtml);
             }
             else if (Module.PathfinderModuleTypeId == 1)
             {
                 __builder.OpenComponent<FlexComponent>(3);
-                __builder.AddComponentParameter(4, "FilteredPageList", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<List<NewFlexPage>>(PageList));
-                __builder.AddComponentParameter(5, "ActiveRowNumber", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<int>(RowNumber));
-                __builder.AddComponentParameter(6, "ActivePageNumber", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<int>(((IEnumerable<NewFlexPage>)PageList).First<NewFlexPage>().PageNumber));
-                __builder.AddComponentParameter(7, "UseNextAndPreviousButtons", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(UseNextAndPreviousButtons));
-                __builder.AddComponentParameter(8, "FlexResponseGuid", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Guid>(FlexResponseGuid));
-                __builder.AddComponentParameter(9, "CobGuid", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Guid>(CobGuid));
+                __builder.AddComponentParameter(4, "FilteredPageList", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<List<NewFlexPage>>(PageList));
+                __builder.AddComponentParameter(5, "ActiveRowNumber", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<int>(RowNumber));
+                __builder.AddComponentParameter(6, "ActivePageNumber", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<int>(PageList.First().PageNumber));
+                __builder.AddComponentParameter(7, "UseNextAndPreviousButtons", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(UseNextAndPreviousButtons));
+                __builder.AddComponentParameter(8, "FlexResponseGuid", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Guid>(FlexResponseGuid));
+                __builder.AddComponentParameter(9, "CobGuid", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Guid>(CobGuid));
                 __builder.CloseComponent();
             }
             else if (Module.PathfinderModuleTypeId == 2)
             {
                 __builder.OpenComponent<AgentBestFriend>(10);
-                __builder.AddComponentParameter(11, "PathfinderAgent", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Agent>(PathFinderAgent));
+                __builder.AddComponentParameter(11, "PathfinderAgent", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Agent>(PathFinderAgent));
                 __builder.CloseComponent();
             }
             else if (Module.PathfinderModuleTypeId == 4)
             {
                 __builder.OpenComponent<AgentContact>(12);
-                __builder.AddComponentParameter(13, "PathfinderAgent", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Agent>(PathFinderAgent));
+                __builder.AddComponentParameter(13, "PathfinderAgent", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Agent>(PathFinderAgent));
                 __builder.CloseComponent();
             }
             else if (Module.PathfinderModuleTypeId == 5)
             {
                 __builder.OpenComponent<NewMarketSummaryComponent>(14);
-                __builder.AddComponentParameter(15, "FlexResponseGuid", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Guid>(FlexResponseGuid));
+                __builder.AddComponentParameter(15, "FlexResponseGuid", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Guid>(FlexResponseGuid));
                 __builder.CloseComponent();
             }
             else if (Module.PathfinderModuleTypeId == 6)
@@ -80,8 +80,8 @@ public class ModuleComponent : ModuleComponentBase
             else if (Module.PathfinderModuleTypeId == 7)
             {
                 __builder.OpenComponent<CobExperts>(32);
-                __builder.AddComponentParameter(33, "CobName", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(CobName));
-                __builder.AddComponentParameter(34, "CobGuid", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Guid>(CobGuid));
+                __builder.AddComponentParameter(33, "CobName", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(CobName));
+                __builder.AddComponentParameter(34, "CobGuid", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Guid>(CobGuid));
                 __builder.CloseComponent();
             }
             __builder.CloseElement();

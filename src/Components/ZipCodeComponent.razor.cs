@@ -37,8 +37,8 @@ namespace TorbeLia.Components
                         if (IsTooltipVideo)
                         {
                             __builder.OpenComponent<global::BlazorStrap.V5.BSButton>(12);
-                            __builder.AddComponentParameter(13, "Class", (object)"btn p-0");
-                            __builder.AddComponentParameter(14, "OnClick", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Microsoft.AspNetCore.Components.EventCallback<Microsoft.AspNetCore.Components.Web.MouseEventArgs>>(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>((object)this, new global::System.Func<System.Threading.Tasks.Task>(() => ShowVideoModal()))));
+                            __builder.AddComponentParameter(13, "Class", "btn p-0");
+                            __builder.AddComponentParameter(14, "OnClick", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Microsoft.AspNetCore.Components.EventCallback<Microsoft.AspNetCore.Components.Web.MouseEventArgs>>(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => ShowVideoModal())));
                             __builder.AddAttribute(15, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)(__builder2 =>
                             {
                                 __builder2.AddMarkupContent(16, "<i class=\"fa fa-video-camera\"></i>");
@@ -64,8 +64,8 @@ namespace TorbeLia.Components
                         if (IsTooltipVideo)
                         {
                             __builder.OpenComponent<global::BlazorStrap.V5.BSButton>(24);
-                            __builder.AddComponentParameter(25, "Class", (object)"btn p-0");
-                            __builder.AddComponentParameter(26, "OnClick", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Microsoft.AspNetCore.Components.EventCallback<Microsoft.AspNetCore.Components.Web.MouseEventArgs>>(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>((object)this, new global::System.Func<System.Threading.Tasks.Task>(() => ShowVideoModal()))));
+                            __builder.AddComponentParameter(25, "Class", "btn p-0");
+                            __builder.AddComponentParameter(26, "OnClick", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Microsoft.AspNetCore.Components.EventCallback<Microsoft.AspNetCore.Components.Web.MouseEventArgs>>(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => ShowVideoModal())));
                             __builder.AddAttribute(27, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)(__builder2 =>
                             {
                                 __builder2.AddMarkupContent(28, "<i class=\"fa fa-video-camera\"></i>");
@@ -77,16 +77,16 @@ namespace TorbeLia.Components
                     }
                 }
                 __builder.OpenComponent<global::BlazorStrap.V5.BSInput<string>>(29);
-                __builder.AddComponentParameter(30, "Value", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(AnswerStringValue));
-                __builder.AddComponentParameter(31, "InputType", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorStrap.InputType>((global::BlazorStrap.InputType)11));
-                __builder.AddComponentParameter(32, "ValueChanged", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Microsoft.AspNetCore.Components.EventCallback<string>>(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>((object)this, new global::System.Func<string, System.Threading.Tasks.Task>(OnTextChanged))));
-                __builder.AddComponentParameter(33, "AdditionalAttributes", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Collections.Generic.IReadOnlyDictionary<string, object>>((global::System.Collections.Generic.IReadOnlyDictionary<string, object>)InputAttributes));
+                __builder.AddComponentParameter(30, "Value", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(AnswerStringValue));
+                __builder.AddComponentParameter(31, "InputType", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BlazorStrap.InputType>(global::BlazorStrap.InputType.Text));
+                __builder.AddComponentParameter(32, "ValueChanged", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Microsoft.AspNetCore.Components.EventCallback<string>>(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, OnTextChanged)));
+                __builder.AddComponentParameter(33, "AdditionalAttributes", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Collections.Generic.IReadOnlyDictionary<string, object>>(InputAttributes));
                 __builder.CloseComponent();
                 __builder.CloseElement();
                 if (IsTooltipVideo)
                 {
                     __builder.OpenComponent<global::TorbeLia.Components.VideoModal>(34);
-                    __builder.AddComponentParameter(35, "Question", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::FlexLibrary.FlexQuestion>(Question));
+                    __builder.AddComponentParameter(35, "Question", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::FlexLibrary.FlexQuestion>(Question));
                     __builder.AddComponentParameter(35, "FlexResponseGuid", FlexResponseGuid);
                     __builder.AddComponentReferenceCapture(36, (__value) => {
                         VideoModal = (global::TorbeLia.Components.VideoModal)__value;
