@@ -70,11 +70,7 @@ public class CloneTankComponentBase : DataTypeComponent, IDisposable
             AnswerRowList.Add(new AnswerRow(facilityDetailsParent, rowNum, SurveyState, FlexResponseGuid));
         }
 
-        List<FlexQuestion> list = [];
-
-        list.AddRange(Question.ChildQuestions);
-
-        ChildQuestionList = list;
+        ChildQuestionList = new List<FlexQuestion>(Question.ChildQuestions);
 
 
         RowAnswer = new AnswerRow(ChildQuestionList, RowNumber);

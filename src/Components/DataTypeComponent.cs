@@ -107,7 +107,7 @@ namespace TorbeLia.Components
             }
         }
 
-        public async Task DeleteRow(int rowNumber, int parentRowNumber, FlexQuestion ustTankQuestion, AnswerRow answerRow)
+        public async Task DeleteRow(int rowNumber, int parentRowNumber, FlexQuestion question, AnswerRow answerRow)
         {
             if (answerRow != null)
             {
@@ -118,7 +118,7 @@ namespace TorbeLia.Components
             }
             else
             {
-                var answerFromSurvey = SurveyState.FindByQuestion(ustTankQuestion.DataName, SurveyState.FullAnswerList[FlexResponseGuid], rowNumber);
+                var answerFromSurvey = SurveyState.FindByQuestion(question.DataName, SurveyState.FullAnswerList[FlexResponseGuid], rowNumber);
                 answerFromSurvey.ChildAnswers = null;
                 await PostBackDeletion(answerFromSurvey);
             }
@@ -355,8 +355,8 @@ namespace TorbeLia.Components
 
         private async Task PostBackDeletion(FlexAnswer answerToDelete)
         {
-            var deleteAnswerResultArray = await FlexDefinitionManager.DeleteAnswer(answerToDelete);
-            if (deleteAnswerResultArray)
+            var deleteAnswerResult = await FlexDefinitionManager.DeleteAnswer(answerToDelete);
+            if (deleteAnswerResult)
             {
                 FlexAnswer calculatedFieldsModel = new FlexAnswer()
                 {

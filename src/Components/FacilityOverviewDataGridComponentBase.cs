@@ -124,17 +124,17 @@ public class FacilityOverviewDataGridComponentBase : DataTypeComponent, IDisposa
             AstTankQuestion = ChildQuestionList.FirstOrDefault(s => s.DataName == "AstTankDetails")!;
 
             results = new List<FlexAnswer>();
-            var findBy = SurveyState.FindByQuestion(AstTankQuestion.DataName, fullAnswerList, RowNumber);
+            var astAnswers = SurveyState.FindByQuestion(AstTankQuestion.DataName, fullAnswerList, RowNumber);
 
 
-            NextAstRowNumber = (findBy?.ChildAnswers?.MaxBy(q => q.RowNumber)?.RowNumber ?? 0) + 1;
+            NextAstRowNumber = (astAnswers?.ChildAnswers?.MaxBy(q => q.RowNumber)?.RowNumber ?? 0) + 1;
 
-            if (findBy != null)
+            if (astAnswers != null)
             {
               
                 AstRowList = new List<AnswerRow>();
                
-                foreach (var ast in findBy.ChildAnswers.GroupBy(c=> c.RowNumber))
+                foreach (var ast in astAnswers.ChildAnswers.GroupBy(c=> c.RowNumber))
                 {
                     AstRowList.Add(new AnswerRow(ast));
                 }

@@ -323,12 +323,11 @@ namespace TorbeLia.Components
             if (Flags != null)
             {
                 List<string> flagsList = Flags.Split(",").ToList();
-                foreach (string str in flagsList)
+                foreach (string flag in flagsList)
                 {
-                    if (!string.IsNullOrEmpty(str))
+                    if (!string.IsNullOrEmpty(flag))
                     {
-                        int num = int.Parse(str);
-                        this.FlagEnums.Add((PathfinderFlagEnum)num);
+                        this.FlagEnums.Add((PathfinderFlagEnum)int.Parse(flag));
                     }
                 }
             }
@@ -340,7 +339,7 @@ namespace TorbeLia.Components
 
             await base.OnInitializedAsync();
 
-            RequiredMethod();
+            CheckRequiredQuestionsAnswered();
         }
 
         public void Dispose()
@@ -559,7 +558,7 @@ namespace TorbeLia.Components
 
         private void SynchronousAsyncForRequired()
         {
-            RequiredMethod();
+            CheckRequiredQuestionsAnswered();
         }
 
         public async Task OnInputFileChanged(InputFileChangeEventArgs e)
@@ -618,7 +617,7 @@ namespace TorbeLia.Components
         {
             var pricingResult = await FlexRatingManager.GetPricing(FlexResponseGuid);
 
-            var convertedToDecimalArray = new[] { pricingResult.QuickRaterPremium } as decimal[];
+            var convertedToDecimalArray = new[] { pricingResult.QuickRaterPremium };
             var scaledResult = ScaleNumerics.FindScaledAmounts(convertedToDecimalArray);
 
             PricingRange = pricingResult.QuickRaterPremium != 0 ? $"{scaledResult.LowestValueScaled:c0}-{scaledResult.HighestValueScaled:c0}" : "The revenue exceeds the scope of our online platform, please reach out for assistance.";
@@ -628,7 +627,7 @@ namespace TorbeLia.Components
         {
             var pricingResult = await FlexRatingManager.GetPricing(FlexResponseGuid);
 
-            var convertedToDecimalArray = new[] { pricingResult.QuickRaterPremium } as decimal[];
+            var convertedToDecimalArray = new[] { pricingResult.QuickRaterPremium };
             var scaledResult = ScaleNumerics.FindScaledAmounts(convertedToDecimalArray);
 
             var savestate = await FlexResponseSaveStateManager.GetFlexResponseSaveState(FlexResponseGuid);
@@ -651,7 +650,7 @@ namespace TorbeLia.Components
             return !string.IsNullOrWhiteSpace(inviteLinkData.InviteUrl) ? "<a href=\"" + inviteLinkData.InviteUrl + "\" target=\"_blank\">Warranty Questions For Insured</a>" : "";
         }
 
-        private void RequiredMethod()
+        private void CheckRequiredQuestionsAnswered()
         {
             // run the check
             RequiredQuestionsAnswered = true;

@@ -7,7 +7,6 @@ using TorbeLia.Enums;
 using TorbeLia.Managers;
 using TorbeLia.Services;
 using TorbeLia.Shared;
-using TorbeLia.Components;
 
 
 namespace TorbeLia.Components

@@ -56,10 +56,10 @@ public class MarketSummaryComponentBase:ZenvotraComponentBase
             if(RatingResults.Options.Any())
             {
                 ByCarrier = RatingResults.Options.GroupBy(o => o.CarrierName).ToList();
-                foreach (var limit in ByCarrier)
+                foreach (var carrier in ByCarrier)
                 {
-                    SelectedLimit.Add(limit.Key, "$1M/$1M");
-                    SelectedDeductible.Add(limit.Key, "$10K");
+                    SelectedLimit.Add(carrier.Key, "$1M/$1M");
+                    SelectedDeductible.Add(carrier.Key, "$10K");
                 }
             }
         }
@@ -128,10 +128,10 @@ public class MarketSummaryComponentBase:ZenvotraComponentBase
         //Choose default limits and deductibles
         ByCarrier = RatingResults.Options.GroupBy(o => o.CarrierName).ToList();
         MatchingInsureds = new List<Insured>();
-        foreach (var limit in ByCarrier)
+        foreach (var carrier in ByCarrier)
         {
-            SelectedLimit.Add(limit.Key, "$1M/$1M");
-            SelectedDeductible.Add(limit.Key, "$10K");
+            SelectedLimit.Add(carrier.Key, "$1M/$1M");
+            SelectedDeductible.Add(carrier.Key, "$10K");
         }
 
         //If we're in the CIB we don't need to pick pricing options we just want to return the pricing details

@@ -70,10 +70,10 @@ namespace TorbeLia.Components
 
         public async Task OnNumericChanged(string newValue)
         {
-            var newAnwer = newValue.Replace("$","").Replace("₱","");
+            var newAnswer = newValue.Replace("$","").Replace("₱","");
             // a cleared or non-numeric amount is saved empty
-            Answer = decimal.TryParse(newAnwer, out var amount) ? amount.ToString("c0") : "";
-            await SaveNewAnswer(Answer.ToString());
+            Answer = decimal.TryParse(newAnswer, out var amount) ? amount.ToString("c0") : "";
+            await SaveNewAnswer(Answer);
         }
     }
 }

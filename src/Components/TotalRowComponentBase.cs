@@ -45,11 +45,11 @@ public class TotalRowComponentBase : DataTypeComponent, IDisposable
             var isVisible = true;
             if (item.VisibilityRuleContainer is not null && item.VisibilityRuleContainer.VisibilityRules.Count > 0)
             {
-                foreach (var cQ_VisibilityRule in item.VisibilityRuleContainer.VisibilityRules)
+                foreach (var visibilityRule in item.VisibilityRuleContainer.VisibilityRules)
                 {
                     try
                     {
-                        Func<bool> checkRule = new ExpressionParser(SurveyState.VariableHolder).ParseBool(cQ_VisibilityRule.AdvancedRuleText).Compile();
+                        Func<bool> checkRule = new ExpressionParser(SurveyState.VariableHolder).ParseBool(visibilityRule.AdvancedRuleText).Compile();
                         isVisible &= checkRule();
                     }
                     catch (MissingVariableException)

@@ -10,7 +10,6 @@ using System.Collections.Generic;
 using Microsoft.JSInterop;
 using System.Threading.Tasks;
 using System.Net.Http.Json;
-using System.Runtime.InteropServices;
 
 namespace TorbeLia.Components;
 
@@ -21,10 +20,10 @@ public class VerticalDataGridComponentBase : DataTypeComponent, IDisposable
         public int CurrentRow { get; set; }
         public List<FlexQuestion> DataGridQuestions { get; set; } = new List<FlexQuestion>();
 
-        public AnswerRow(List<FlexQuestion> questionConstructor, int rowNumber)
+        public AnswerRow(List<FlexQuestion> questions, int rowNumber)
         {
             CurrentRow = rowNumber;
-            foreach (var item in questionConstructor)
+            foreach (var item in questions)
             {
 
                 DataGridQuestions.Add(item);
@@ -60,16 +59,7 @@ public class VerticalDataGridComponentBase : DataTypeComponent, IDisposable
 
         ButtonText = string.IsNullOrWhiteSpace(Question.ButtonText) ? "Add New" : Question.ButtonText;
 
-        List<FlexQuestion> childList = Question.ChildQuestions;
-
-        List<FlexQuestion> questionConstructor = new List<FlexQuestion>(childList.Count);
-        CollectionsMarshal.SetCount(questionConstructor, childList.Count);
-        var span = CollectionsMarshal.AsSpan(questionConstructor);
-        int i = 0;
-        foreach (var item in CollectionsMarshal.AsSpan(childList))
-            span[i++] = item;
-
-        ChildQuestionList = questionConstructor;
+        ChildQuestionList = new List<FlexQuestion>(Question.ChildQuestions);
         RowAnswer = new AnswerRow( ChildQuestionList, RowNumber);
         Answer = Question.DataName;
         DetermineWidth();

@@ -215,28 +215,28 @@ public class KatoSummaryTable : KatoSummaryTableBase
                         __builder.OpenElement(80, "div");
                         __builder.AddAttribute(81, "class", "card card-body contingency-max");
 
-                        foreach (var option in carrierSummary.Contingencies)
+                        foreach (var contingency in carrierSummary.Contingencies)
                         {
-                            if (string.IsNullOrWhiteSpace(option.ContingencyLink) &&
-                                (option?.Doc?.StreamData.Length == 0 || option.Doc == null))
+                            if (string.IsNullOrWhiteSpace(contingency.ContingencyLink) &&
+                                (contingency?.Doc?.StreamData.Length == 0 || contingency.Doc == null))
                             {
                                 __builder.OpenElement(82, "p");
-                                __builder.AddContent(83, option.Contingency);
+                                __builder.AddContent(83, contingency.Contingency);
                                 __builder.CloseElement(); // p
                                 continue;
                             }
 
-                            if (!string.IsNullOrWhiteSpace(option.ContingencyLink))
+                            if (!string.IsNullOrWhiteSpace(contingency.ContingencyLink))
                             {
                                 __builder.OpenElement(84, "p");
 
                                 __builder.OpenElement(85, "a");
                                 __builder.AddAttribute(86, "class", "rev-hyperlink-b");
-                                __builder.AddAttribute(87, "href", option.ContingencyLink);
+                                __builder.AddAttribute(87, "href", contingency.ContingencyLink);
                                 __builder.AddAttribute(88, "target", "_blank");
-                                __builder.AddAttribute(89, "download", option.Contingency);
+                                __builder.AddAttribute(89, "download", contingency.Contingency);
 
-                                __builder.AddContent(90, option.Contingency);
+                                __builder.AddContent(90, contingency.Contingency);
                                 __builder.CloseElement(); // a
 
                                 __builder.CloseElement(); // p
@@ -248,8 +248,8 @@ public class KatoSummaryTable : KatoSummaryTableBase
                                 __builder.OpenElement(92, "a");
                                 __builder.AddAttribute(93, "class", "rev-hyperlink-b");
                                 __builder.AddAttribute(94, "onclick", EventCallback.Factory.Create<MouseEventArgs>(
-                                    this, async () => await DownloadFileFromFileStorage(option.Doc)));
-                                __builder.AddContent(95, option.Contingency);
+                                    this, async () => await DownloadFileFromFileStorage(contingency.Doc)));
+                                __builder.AddContent(95, contingency.Contingency);
                                 __builder.CloseElement(); // a
 
                                 __builder.CloseElement();    // p

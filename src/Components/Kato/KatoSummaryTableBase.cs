@@ -32,8 +32,7 @@ namespace TorbeLia.Components.Kato
 
         public void RadioChanged(ChangeEventArgs e)
         {
-            string s = e.Value.ToString();
-            SelectedOptionGuid = new Guid(s);
+            SelectedOptionGuid = new Guid(e.Value.ToString());
 
             foreach (var carrierOption in CarrierSummaries.Select(c => c.Options))
             {
@@ -60,10 +59,10 @@ namespace TorbeLia.Components.Kato
 
         public async Task DownloadFileFromFileStorage(DocInfo docToDownload)
         {
-            string file_type = UtilityParsersStandard.Mime.GetTypeByExtension(Path.GetExtension(docToDownload.DocName));
+            string contentType = UtilityParsersStandard.Mime.GetTypeByExtension(Path.GetExtension(docToDownload.DocName));
             try
             {
-                await JSRuntime.InvokeVoidAsync("downloadFileFromFileStorage", docToDownload.StreamData, docToDownload.DocName, file_type);
+                await JSRuntime.InvokeVoidAsync("downloadFileFromFileStorage", docToDownload.StreamData, docToDownload.DocName, contentType);
             }
             catch (Exception ex)
             {
