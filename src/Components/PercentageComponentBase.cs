@@ -7,7 +7,6 @@ using System.Linq;
 using System.Text.Json;
 using System.Text.Json.Serialization;
 using System.Threading.Tasks;
-using BlazorStrap.NumberInput;
 
 namespace TorbeLia.Components
 {

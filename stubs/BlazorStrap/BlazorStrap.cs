@@ -56,7 +56,3 @@ namespace BlazorStrap
         }
     }
 }
-
-// Namespaces src/ imports without using anything from them (not in real BlazorStrap).
-namespace BlazorStrap.Shared.Toasts { internal static class Placeholder { } }
-namespace BlazorStrap.NumberInput { internal static class Placeholder { } }
