@@ -7,7 +7,6 @@ using Microsoft.AspNetCore.Components.Web;
 using Microsoft.AspNetCore.Components.Web.Virtualization;
 using Microsoft.JSInterop;
 using ZenvotraApi.Shared.Auth;
-using TorbeLia;
 using TorbeLia.Services.Interfaces;
 using TorbeLia.Helpers;
 using TorbeLia.Components;

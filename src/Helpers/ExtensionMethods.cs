@@ -65,8 +65,8 @@ public static class ExtensionMethods
         .Where(type => type.IsClass && !type.IsAbstract && type.Name.EndsWith("Manager")).ToList();
     }
 
-    private static void RegisterServicesFromAssemblyScoped(IServiceCollection services, List<Type> assemblies)
+    private static void RegisterServicesFromAssemblyScoped(IServiceCollection services, List<Type> types)
     {
-    foreach (var item in assemblies) services.AddScoped(item, item);
+    foreach (var item in types) services.AddScoped(item, item);
     }
 }

@@ -48,12 +48,12 @@ namespace TorbeLia.Models
         }
 
         private async Task<T?> RetrieveResponseAsync<T>(HttpMethod httpMethod, string endPointUri,
-            JsonContent? content = null, string? authBeareToken = null, string? apiKeyvalue = null)
+            JsonContent? content = null, string? authBearerToken = null, string? apiKeyValue = null)
         {
             using HttpRequestMessage? request = new(httpMethod, BaseAddress + endPointUri);
             AddContentIfPresent(request, content);
-            AddAuthBearerTokenIfPresent(request, authBeareToken);
-            AddApiKeyIfPresent(request, apiKeyvalue);
+            AddAuthBearerTokenIfPresent(request, authBearerToken);
+            AddApiKeyIfPresent(request, apiKeyValue);
             using HttpResponseMessage? response = await _client.SendAsync(request,
                     HttpCompletionOption.ResponseContentRead, _cancellationToken);
             StatusCode = response.StatusCode;
@@ -63,7 +63,7 @@ namespace TorbeLia.Models
                 string toWriteResponse = "This service is not available at this time. Please try again later";
                 if (StatusCode == HttpStatusCode.ServiceUnavailable)
                 {
-                    Error = new ApiError(503, HttpStatusCode.ServiceUnavailable.ToString(), toWriteResponse);
+                    Error = new ApiError((int)HttpStatusCode.ServiceUnavailable, HttpStatusCode.ServiceUnavailable.ToString(), toWriteResponse);
                 }
                 throw new TimeoutException(toWriteResponse);
             }

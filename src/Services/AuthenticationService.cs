@@ -64,19 +64,19 @@ namespace TorbeLia.Services
             return (result?.Success ?? false, result?.Message);
         }
 
-        public async Task Login(HttpClient httpClient, string email, string password, bool rememberMe, int accountTypeId, WebsiteEnum SourceWebsite, IErrorComponent errorComponent)
+        public async Task Login(HttpClient httpClient, string email, string password, bool rememberMe, int accountTypeId, WebsiteEnum sourceWebsite, IErrorComponent errorComponent)
         {
             var qsb = new QueryStringBuilder("/Authentication/Login");
 
-            var loginResult = new LoginModel();
-            loginResult.Email = email;
-            loginResult.PasswordHash = password;
-            loginResult.RememberMe = rememberMe;
-            loginResult.AccountTypeId = accountTypeId;
+            var loginModel = new LoginModel();
+            loginModel.Email = email;
+            loginModel.PasswordHash = password;
+            loginModel.RememberMe = rememberMe;
+            loginModel.AccountTypeId = accountTypeId;
             
-            loginResult.SourceSite= System.Enum.GetName(typeof(WebsiteEnum), SourceWebsite);
+            loginModel.SourceSite= System.Enum.GetName(typeof(WebsiteEnum), sourceWebsite);
             var zenvotraComponentApiBase = new ZenvotraComponentApiBase(httpClient);
-            CurrentUser = await zenvotraComponentApiBase.PostAsync<ApplicationUser, LoginModel>(qsb.ToString(), loginResult, null, null);
+            CurrentUser = await zenvotraComponentApiBase.PostAsync<ApplicationUser, LoginModel>(qsb.ToString(), loginModel, null, null);
 
             if (CurrentUser != null && CurrentUser.JwtToken != null)
             {
@@ -109,7 +109,7 @@ namespace TorbeLia.Services
                 {
                     AccountGuid = CurrentUser.AccountGuid,
                     AttemptDateTimeZoned = DateTime.UtcNow,
-                    Source = System.Enum.GetName(typeof(WebsiteEnum), SourceWebsite),
+                    Source = System.Enum.GetName(typeof(WebsiteEnum), sourceWebsite),
                     UserName = email,
                     WasSuccess = true,
                     IP = null
@@ -124,12 +124,12 @@ namespace TorbeLia.Services
         {
             var qsb = new QueryStringBuilder("/Authentication/TokenLogin");
 
-            TokenLoginModel loginResult = new TokenLoginModel();
-            loginResult.TokenGuid = tokenGuid;
-            loginResult.InviteLinkGuid = inviteLinkGuid;
+            TokenLoginModel loginModel = new TokenLoginModel();
+            loginModel.TokenGuid = tokenGuid;
+            loginModel.InviteLinkGuid = inviteLinkGuid;
 
             var zenvotraComponentApiBase = new ZenvotraComponentApiBase(httpClient);
-            CurrentUser = await zenvotraComponentApiBase.PostAsync<ApplicationUser, TokenLoginModel>(qsb.ToString(), loginResult, null, null);
+            CurrentUser = await zenvotraComponentApiBase.PostAsync<ApplicationUser, TokenLoginModel>(qsb.ToString(), loginModel, null, null);
 
             if (CurrentUser != null && CurrentUser.Email != null)
             {
@@ -209,7 +209,6 @@ namespace TorbeLia.Services
             var userString = JsonConvert.SerializeObject(CurrentUser);
             await _localStorageService.SetJsonItem<string>("userjson", userString);
 
-            Task.FromResult(new AuthenticationState(new System.Security.Claims.ClaimsPrincipal(new System.Security.Claims.ClaimsIdentity(CurrentUser.Claims.Select(c => c.ToClaim()).ToList(), "custom"))));
             ((ZenvotraComponentAuthenticationStateProvider)_authStateProvider).MarkUserAsAuthenticated(CurrentUser);
         }
     }

@@ -25,13 +25,13 @@ public class AnswerRow
         CurrentRow = rowNumber;
         if (topLevelQuestion.DataName == "FacilityDetails")
         {
-            var tankAnswers = surveyState.FindByQuestion("NameFacility", surveyState.FullAnswerList[flexResponseGuid], []).FirstOrDefault(s => s.RowNumber == rowNumber);
+            var facilityNameAnswer = surveyState.FindByQuestion("NameFacility", surveyState.FullAnswerList[flexResponseGuid], []).FirstOrDefault(s => s.RowNumber == rowNumber);
             var ust = surveyState.FindByQuestion("UstTankDetails", surveyState.FullAnswerList[flexResponseGuid], rowNumber)?.ChildAnswers?.DistinctBy(d => d.RowNumber).ToList() ?? [];
             var ast = surveyState.FindByQuestion("AstTankDetails", surveyState.FullAnswerList[flexResponseGuid], rowNumber)?.ChildAnswers?.DistinctBy(d => d.RowNumber).ToList() ?? [];
             UstTankCount = ust.Count();
             AstTankCount = ast.Count();
             TankCount = ust.Count() + ast.Count();
-            FacilityName = tankAnswers?.Answer != null ? tankAnswers.Answer : "???";
+            FacilityName = facilityNameAnswer?.Answer != null ? facilityNameAnswer.Answer : "???";
             RowLabel = $"{FacilityName} - {TankCount} tank(s)";
 
             Address1 = surveyState.FindByQuestion("FacilityAddress", surveyState.FullAnswerList[flexResponseGuid], []).FirstOrDefault(s => s.RowNumber == rowNumber)?.Answer ?? "???";
@@ -71,10 +71,10 @@ public class AnswerRow
     
     }
 
-    public AnswerRow(List<FlexQuestion> questionConstructor, int rowNumber)
+    public AnswerRow(List<FlexQuestion> questions, int rowNumber)
     {
         CurrentRow = rowNumber;
-        foreach (var question in questionConstructor)
+        foreach (var question in questions)
         {
             DataGridQuestions.Add(question);
         }
