@@ -1,4 +1,4 @@
-// Stand-in for the ZENVOTRA REST API: the endpoint table (reference/managers.md §3.3, all 221 rows) and the request dispatch.
+// Stand-in for the ZENVOTRA REST API: the endpoint table (all 221 rows) and the request dispatch.
 using System.Text.Encodings.Web;
 using System.Text.Json;
 using System.Text.Json.Nodes;

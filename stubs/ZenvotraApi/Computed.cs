@@ -1,5 +1,5 @@
 // Stand-in for the ZENVOTRA REST API: the answers of the rows that fit no pattern (X in the table), computed plainly
-// from the request and the store (reference/managers.md §3.2-3.3); sign-in checks the stored SignInAccount documents.
+// from the request and the store; sign-in checks the stored SignInAccount documents.
 using System.Globalization;
 using System.Text;
 using System.Text.Json;
@@ -55,7 +55,7 @@ public sealed partial class Api
             return O(("accountGuid", G(Str(b, "accountGuid"))), ("inviteLinkGuid", G(Str(b, "inviteLinkGuid"))), ("success", error is null), ("message", error ?? "The password was accepted."));
         },
         ["InviteLink/GetKatoBindCoverageWarrantyFromFlex"] = r =>
-        {   // the caller passes a FlexResponseGuid as inviteLinkGuid (managers.md §2.4)
+        {   // the caller passes a FlexResponseGuid as inviteLinkGuid
             var link = Link(r, O(("flexResponseGuid", G(r.Q("inviteLinkGuid"))), ("warrantyModuleSetGuid", G(r.Q("warrantyModuleSetGuid")))));
             link["inviteUrl"] = $"{r.BaseUrl}/Kato/Warranty/{Str(link, "inviteLinkGuid")}?moduleSet={r.Q("warrantyModuleSetGuid")}";
             return link;

@@ -1,4 +1,4 @@
-// Stand-in for the ZENVOTRA REST API: the in-memory store of JSON documents per entity (reference/managers.md §3.1).
+// Stand-in for the ZENVOTRA REST API: the in-memory store of JSON documents per entity.
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using Microsoft.Extensions.Primitives;
@@ -27,7 +27,7 @@ public sealed class Store
 
     public JsonObject? Find(string entity, Func<JsonObject, bool> match) => All(entity).FirstOrDefault(match);
 
-    /// <summary>Documents whose properties match the query (§3.1): a parameter naming a property of the entity (or an alias:
+    /// <summary>Documents whose properties match the query: a parameter naming a property of the entity (or an alias:
     /// parameter → further property names, any of) must equal it; one naming none is ignored, or fails when strict,
     /// or is a "contains" term over string properties for search/searchTerm and when search is set.</summary>
     public IEnumerable<JsonObject> Match(string entity, IEnumerable<KeyValuePair<string, StringValues>> query,

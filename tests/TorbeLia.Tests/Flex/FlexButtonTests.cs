@@ -1,4 +1,4 @@
-// The Flex survey's page buttons, ACORD upload and prefill (issue 6, jobs 5-7), on a one-page survey built here,
+// The Flex survey's page buttons, ACORD upload and prefill, on a one-page survey built here,
 // run through the program's registrations against the in-process API stand-in.
 using System.Text.RegularExpressions;
 using Blazored.Modal;

@@ -1,4 +1,4 @@
-// The Flex survey (issue 6) and its BlazorStrap/Blazored.Modal parts (issue 3), run through the program's registrations
+// The Flex survey and its BlazorStrap/Blazored.Modal parts, run through the program's registrations
 // against the in-process API stand-in, on its sample survey Data/FlexResponseSaveState.json (4 pages: applicant, revenues grid, facilities, renewal only).
 using System.Reflection;
 using System.Text.Json;

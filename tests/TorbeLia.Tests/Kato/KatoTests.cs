@@ -1,4 +1,4 @@
-// Issue 7's jobs: the market summary and the Kato presentation, through the components as the program joins them.
+// The market summary and the Kato presentation, through the components as the program joins them.
 using Bunit;
 using FlexLibrary;
 using Microsoft.AspNetCore.Components;

@@ -1,4 +1,4 @@
-// Purposes "sign-in, accounts, invite links, API keys", "agents & agency" and "insureds & assessed" (managers.md §5).
+// Purposes "sign-in, accounts, invite links, API keys", "agents & agency" and "insureds & assessed".
 using TorbeLia.Managers;
 using TorbeLia.Models;
 using ZenvotraApi.Shared;
@@ -75,7 +75,7 @@ public class AccountsAndAgentsTests
         Assert.Empty((await agents.GetEditableActiveAgentsByLocation(loc2))!);
         Assert.True(await agents.UpdateMostRecentProducerEmployee(new Agent { AgentGuid = a1, LocationGuid = loc2 }));
         Assert.Equal(loc2, (await agents.GetAgent(a1)).LocationGuid);
-        // the components pass the signed-in account's guid as agentGuid (managers.md §2.4)
+        // the components pass the signed-in account's guid as agentGuid
         Assert.Equal("Alex Agent", (await agents.GetAgentForPathfinder(app.UserAuth.CurrentUser.AccountGuid)).AgentName);
         var reset = await agents.GetAgentResetLink(a1);
         Assert.Equal(a1, (await app.Get<InviteLinkManager>().GetInviteLink(reset.InviteLinkGuid))!.AccountGuid);

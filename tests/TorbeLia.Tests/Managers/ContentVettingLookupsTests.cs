@@ -1,5 +1,5 @@
 // Purposes "news, marketing & events", "games, bingo & puzzles", "documents & e-mail", "vetting & coverage verification",
-// "lookups" and "logging" (managers.md §5).
+// "lookups" and "logging".
 using System.Text;
 using TorbeLia.Managers;
 using ZenvotraApi.Shared;

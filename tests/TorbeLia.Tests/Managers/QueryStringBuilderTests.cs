@@ -1,4 +1,4 @@
-// The query rules every manager call rests on (managers.md §1.3).
+// The query rules every manager call rests on.
 using System.Globalization;
 using ZenvotraTools.StringUtilities;
 

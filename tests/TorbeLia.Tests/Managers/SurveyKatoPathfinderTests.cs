@@ -1,4 +1,4 @@
-// Purposes "flex survey data, rating & checkout", "Kato presentation" and "Pathfinder" (managers.md §5).
+// Purposes "flex survey data, rating & checkout", "Kato presentation" and "Pathfinder".
 using FlexLibrary;
 using TorbeLia.Managers;
 using ZenvotraApi.Shared;

@@ -1,4 +1,4 @@
-// Sign-in jobs that are calls (issue 2): AuthenticationService, the role policy and its handlers against the API stand-in.
+// Sign-in calls: AuthenticationService, the role policy and its handlers against the API stand-in.
 using System.Security.Claims;
 using Bunit;
 using Microsoft.AspNetCore.Authorization;
